@@ -49,15 +49,13 @@ public sealed class AboutForm : Form
     }
 
     /// <summary>
-    /// Prevents the close function from being triggered
+    /// Lets every close request through
     /// </summary>
     /// <param name="sender">The button sending this request</param>
     /// <param name="e">Arguments passed to this event</param>
     private void ErrorDialog_FormClosing(object sender, FormClosingEventArgs e)
     {
-        // Every close request is cancelled, whatever CloseReason it has. The form stays open until
-        // this handler is changed or detached.
-        e.Cancel=true;
+        e.Cancel=false;
     }
 
     /// <summary>
@@ -161,6 +159,7 @@ public sealed class AboutForm : Form
         this.okButton.TabIndex = 0;
         this.okButton.Text = "Close";
         this.okButton.UseVisualStyleBackColor = true;
+        this.okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
         // 
         // logo
         // 

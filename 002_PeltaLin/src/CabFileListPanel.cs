@@ -68,7 +68,7 @@ public sealed class CabFileListPanel : DockContent
                         CABFile newCab = new CABFile();
                         newCab.FilePath = filePath;
 
-						(AppHost.GetInstance().GetCurrentProject() as CABProject).AdditionalCABFiles.Add(newCab);
+						(AppHost.GetInstance().GetActiveProject() as CABProject).AdditionalCABFiles.Add(newCab);
 						this.filesListBox.Items.Add(filePath);
 					}
 				}
@@ -86,7 +86,7 @@ public sealed class CabFileListPanel : DockContent
 		// A SelectedIndex of -1 means nothing is selected, and nothing is removed.
 		if (this.filesListBox.SelectedIndex>=0)
 		{
-			(AppHost.GetInstance().GetCurrentProject() as CABProject).AdditionalCABFiles.RemoveAt(this.filesListBox.SelectedIndex);
+			(AppHost.GetInstance().GetActiveProject() as CABProject).AdditionalCABFiles.RemoveAt(this.filesListBox.SelectedIndex);
 			// The project entry is removed first while SelectedIndex still points at the item.
 			// Removing the list box item first would change the selection, and the wrong project
 			// entry would be removed.
@@ -103,7 +103,7 @@ public sealed class CabFileListPanel : DockContent
 		// The load order matches the project list, and this is what lets removal work by index.
 		// Each time the form loads, the items are added again to whatever is already in the list
 		// box.
-		foreach (CABFile cabFile in (AppHost.GetInstance().GetCurrentProject() as CABProject).AdditionalCABFiles)
+		foreach (CABFile cabFile in (AppHost.GetInstance().GetActiveProject() as CABProject).AdditionalCABFiles)
 		{
 			this.filesListBox.Items.Add(cabFile.FilePath);
 		}

@@ -30,7 +30,7 @@ public sealed class DockedShortcutsForm : DockContent
         // pattern and no icons.
         if ((AppHost.GetInstance() != null) && (AppHost.GetInstance().GetActiveProject() != null))
         {
-            this.favoritesView.SetNormalIcons(AppHost.GetInstance().GetActiveProject().Images);
+            this.favoritesView.SetNormalIcons(AppHost.GetInstance().GetMainView().Images);
             // These run after InitializeComponent, so they replace the null root, pattern and path
             // it set.
             this.favoritesView.SetRootPath(Application.StartupPath + @"\images");

@@ -34,7 +34,7 @@ public sealed class EulaSettingsPanel : DockContent
         // The project is read once, when the panel is built. A later change of current project is
         // not picked up. If the current project is not a Project, this field is null and the Load
         // handler fails when it binds.
-        this.project = AppHost.GetInstance().GetCurrentProject() as Project;
+        this.project = AppHost.GetInstance().GetActiveProject() as Project;
         this.InitializeComponent();
         // This runs after InitializeComponent, so the controls exist before their Enabled state is
         // set from the EULA checkbox.
@@ -54,35 +54,35 @@ public sealed class EulaSettingsPanel : DockContent
         // from showing if the new binding does not push one.
         this.chkRestoreLanguageOnServer.Checked = false;
         this.chkRestoreLanguageOnServer.DataBindings.Clear();
-        this.chkRestoreLanguageOnServer.DataBindings.Add("Checked", this.project.Options, "RestoreServerLanguageOnExit");
+        this.chkRestoreLanguageOnServer.DataBindings.Add("Checked", this.project.Options, "SoftResetAfterInstallation");
 
         this.chkShowEulaText.Checked = false;
         this.chkShowEulaText.DataBindings.Clear();
-        this.chkShowEulaText.DataBindings.Add("Checked", this.project.Options, "ShowEULAText");
+        this.chkShowEulaText.DataBindings.Add("Checked", this.project.Options, "WaitForUserTap");
 
         this.chkUniqueDomainOwner.Checked = false;
         this.chkUniqueDomainOwner.DataBindings.Clear();
-        this.chkUniqueDomainOwner.DataBindings.Add("Checked", this.project.Options, "DecompressFilesInEULADialog");
+        this.chkUniqueDomainOwner.DataBindings.Add("Checked", this.project.Options, "LaunchAfterInstallation");
 
         this.chkDecompressFirstStep.Checked = false;
         this.chkDecompressFirstStep.DataBindings.Clear();
-        this.chkDecompressFirstStep.DataBindings.Add("Checked", this.project.Options, "DecompressFilesInFirstSetupStep");
+        this.chkDecompressFirstStep.DataBindings.Add("Checked", this.project.Options, "ShowFullScreen");
 
         this.cboEULAShow.Checked = false;
         this.cboEULAShow.DataBindings.Clear();
-        this.cboEULAShow.DataBindings.Add("Checked", this.project.Options, "IncludeECEKeys");
+        this.cboEULAShow.DataBindings.Add("Checked", this.project.Options, "ShowEula");
 
         this.chkUninstallDatabase.Checked = false;
         this.chkUninstallDatabase.DataBindings.Clear();
-        this.chkUninstallDatabase.DataBindings.Add("Checked", this.project.Options, "UninstallDatabase");
+        this.chkUninstallDatabase.DataBindings.Add("Checked", this.project.Options, "CreateLog");
 
         this.txtEulaTextFilePath.Text = string.Empty;
         this.txtEulaTextFilePath.DataBindings.Clear();
-        this.txtEulaTextFilePath.DataBindings.Add("Text", this.project.Options, "LastPackageCreatedPath");
+        this.txtEulaTextFilePath.DataBindings.Add("Text", this.project.Options, "EulaTextFilePath");
 
         this.txtDomainOwner.Text = string.Empty;
         this.txtDomainOwner.DataBindings.Clear();
-        this.txtDomainOwner.DataBindings.Add("Text", this.project.Options, "StartMenuGroup");
+        this.txtDomainOwner.DataBindings.Add("Text", this.project.Options, "LaunchAfterInstallationPath");
 
         // The stored size is copied only when it lies within the spin box range, 9 to 32. Setting
         // Value outside that range would throw. A stored 8 leaves the box at its default of 9.

@@ -35,7 +35,7 @@ internal sealed class FileInfoReader {
                         // (0x0103) means minor byte 3 and major byte 1; any other value aborts
                         // into the outer catch.
                         if (cabVersion != 259) {
-                            throw new System.ArgumentException(StringTable.adz(468034796));
+                            throw new System.ArgumentException(StringTable.Get(468034796));
                         }
                         stream.Seek(30L, System.IO.SeekOrigin.Begin);
                         flags = reader.ReadInt16();
@@ -50,11 +50,11 @@ internal sealed class FileInfoReader {
                                 stream.Seek(7L, System.IO.SeekOrigin.Current);
                                 reserveByte = ((byte) (stream.ReadByte()));
                                 if (reserveByte != 0) {
-                                    throw new System.ArgumentException(StringTable.adz(468034821));
+                                    throw new System.ArgumentException(StringTable.Get(468034821));
                                 }
                             }
                             else {
-                                throw new System.ArgumentException(StringTable.adz(468034844));
+                                throw new System.ArgumentException(StringTable.Get(468034844));
                             }
                         }
                         // The stored offset is taken as relative to 8 bytes in, so a stored 100
@@ -64,7 +64,7 @@ internal sealed class FileInfoReader {
                         // Bytes 77,83,67,69 spell "MSCE"; the field table below is only read after
                         // this signature matches.
                         if (((reader.ReadByte() != 77 || reader.ReadByte() != 83) || reader.ReadByte() != 67) || reader.ReadByte() != 69) {
-                            throw new System.ArgumentException(StringTable.adz(468034875));
+                            throw new System.ArgumentException(StringTable.Get(468034875));
                         }
                         // The four Int16 fields start 80 bytes past the signature: name offset,
                         // name length, provider offset, provider length, each offset relative to
@@ -96,7 +96,7 @@ internal sealed class FileInfoReader {
         }
         // Runs even after a failure, so an unreadable file still returns the separator text minus
         // the removed substring; ReadFileInfo treats blank results as failure.
-        return (provider + (StringTable.adz(468044453) + appName)).Replace(StringTable.adz(468034901), string.Empty);
+        return (provider + (StringTable.Get(468044453) + appName)).Replace(StringTable.Get(468034901), string.Empty);
     }
     public static string ReadXmlAttributeViaTool(string path) {
         string result;
@@ -116,8 +116,8 @@ internal sealed class FileInfoReader {
                     }
                     System.Diagnostics.ProcessStartInfo startInfo;
                     startInfo = new System.Diagnostics.ProcessStartInfo();
-                    startInfo.FileName = StringTable.adz(468034909);
-                    startInfo.Arguments = string.Format(StringTable.adz(468034926), path, tempDir);
+                    startInfo.FileName = StringTable.Get(468034909);
+                    startInfo.Arguments = string.Format(StringTable.Get(468034926), path, tempDir);
                     startInfo.CreateNoWindow = true;
                     startInfo.UseShellExecute = false;
                     System.Diagnostics.Process process;
@@ -125,7 +125,7 @@ internal sealed class FileInfoReader {
                     // Waits at most 500 ms; if the tool has not written its output by then, the
                     // result stays empty.
                     process.WaitForExit(500);
-                    outputPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), StringTable.adz(468034960));
+                    outputPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), StringTable.Get(468034960));
                     if (System.IO.File.Exists(outputPath)) {
                         try {
                             System.Xml.XmlDocument document;
@@ -135,12 +135,12 @@ internal sealed class FileInfoReader {
                             document.XmlResolver = null;
                             document.Load(outputPath);
                             System.Xml.XmlNode node;
-                            node = document.SelectSingleNode(StringTable.adz(468034977));
+                            node = document.SelectSingleNode(StringTable.Get(468034977));
                             if ((node != null)) {
                                 System.Xml.XmlElement element;
                                 element = (node as System.Xml.XmlElement);
-                                if ((((element != null) && element.HasAttribute(StringTable.adz(468035058))))) {
-                                    result = element.Attributes[StringTable.adz(468035058)].Value;
+                                if ((((element != null) && element.HasAttribute(StringTable.Get(468035058))))) {
+                                    result = element.Attributes[StringTable.Get(468035058)].Value;
                                 }
                             }
                         }

@@ -134,9 +134,9 @@ internal sealed class ManifestUpdater
     {
         manifest = manifestdoc;
 
-        if (manifestdoc.DocumentElement.HasAttribute(StringTable.adz(468013999)))
+        if (manifestdoc.DocumentElement.HasAttribute(StringTable.Get(468013999)))
         {
-            string newestversion = manifestdoc.DocumentElement.Attributes[StringTable.adz(468013999)].Value.Trim();
+            string newestversion = manifestdoc.DocumentElement.Attributes[StringTable.Get(468013999)].Value.Trim();
             if (!string.IsNullOrEmpty(newestversion))
             {
                 // Create latest version
@@ -262,7 +262,7 @@ internal sealed class ManifestUpdater
         List<string> processedpath = new List<string>();
         List<string> rejectedfiles = new List<string>();
 
-        XmlNodeList filenodelist = manifest.SelectNodes(StringTable.adz(468014020));
+        XmlNodeList filenodelist = manifest.SelectNodes(StringTable.Get(468014020));
         totalCount(filenodelist.Count);
 
         // Grab current version
@@ -289,29 +289,29 @@ internal sealed class ManifestUpdater
                 string version = string.Empty;
 
                 bool allowAction = true;
-                if (element.HasAttribute(StringTable.adz(468014043)))
+                if (element.HasAttribute(StringTable.Get(468014043)))
                 {
-                    action = element.Attributes[StringTable.adz(468014043)].Value.ToLower();
+                    action = element.Attributes[StringTable.Get(468014043)].Value.ToLower();
                 }
 
-                if (element.HasAttribute(StringTable.adz(468014056)))
+                if (element.HasAttribute(StringTable.Get(468014056)))
                 {
-                    path = element.Attributes[StringTable.adz(468014056)].Value.ToLower();
+                    path = element.Attributes[StringTable.Get(468014056)].Value.ToLower();
                 }
 
-                if (element.HasAttribute(StringTable.adz(468013064)))
+                if (element.HasAttribute(StringTable.Get(468013064)))
                 {
-                    backup = element.Attributes[StringTable.adz(468013064)].Value.ToLower();
+                    backup = element.Attributes[StringTable.Get(468013064)].Value.ToLower();
                 }
 
-                if (element.HasAttribute(StringTable.adz(468014071)))
+                if (element.HasAttribute(StringTable.Get(468014071)))
                 {
-                    downloadUri = element.Attributes[StringTable.adz(468014071)].Value.ToLower();
+                    downloadUri = element.Attributes[StringTable.Get(468014071)].Value.ToLower();
                 }
 
-                if (element.HasAttribute(StringTable.adz(468013083)))
+                if (element.HasAttribute(StringTable.Get(468013083)))
                 {
-                    version = element.Attributes[StringTable.adz(468013083)].Value.ToLower();
+                    version = element.Attributes[StringTable.Get(468013083)].Value.ToLower();
                 }
 
                 // Check for version
@@ -344,7 +344,7 @@ internal sealed class ManifestUpdater
                 {
                     if ((allowAction) && (action.Trim().Length > 0) && (path.Trim().Length > 0))
                     {
-                        if (action == StringTable.adz(468013100))
+                        if (action == StringTable.Get(468013100))
                         {
                             // Delete the old file only
                             if (File.Exists(path))
@@ -354,13 +354,13 @@ internal sealed class ManifestUpdater
                                 // Now delete the file
                                 try
                                 {
-                                    File.Delete(path + StringTable.adz(468013113));
+                                    File.Delete(path + StringTable.Get(468013113));
 
                                     // Rename to a temporary file
-                                    File.Move(path, path + StringTable.adz(468013113));
+                                    File.Move(path, path + StringTable.Get(468013113));
 
                                     // Update processed list
-                                    processedpath.Add(string.Format(StringTable.adz(468013124), path));
+                                    processedpath.Add(string.Format(StringTable.Get(468013124), path));
                                 }
                                 catch (Exception ex)
                                 {
@@ -375,7 +375,7 @@ internal sealed class ManifestUpdater
                                 }
                             }
                         }
-                        else if (action == StringTable.adz(468013142))
+                        else if (action == StringTable.Get(468013142))
                         {
                             WaitForModuleUnload(path, backup);
 
@@ -385,14 +385,14 @@ internal sealed class ManifestUpdater
                                 try
                                 {
                                     // Delete the rejected file
-                                    File.Delete(path + StringTable.adz(468013113));
+                                    File.Delete(path + StringTable.Get(468013113));
                                     if (File.Exists(path))
                                     {
                                         // Move temporarily to restore back the file if an error occurred
-                                        File.Move(path, path + StringTable.adz(468013113));
+                                        File.Move(path, path + StringTable.Get(468013113));
 
                                         // Processed list
-                                        processedpath.Add(string.Format(StringTable.adz(468013124), path));
+                                        processedpath.Add(string.Format(StringTable.Get(468013124), path));
                                     }
 
                                     // Download file
@@ -415,7 +415,7 @@ internal sealed class ManifestUpdater
                                 }
                             }
                         }
-                        else if (action == StringTable.adz(468013155))
+                        else if (action == StringTable.Get(468013155))
                         {
                             try
                             {
@@ -432,16 +432,16 @@ internal sealed class ManifestUpdater
                                 DownloadFile(downloadUri, localpath);
                                 if (File.Exists(localpath))
                                 {
-                                    if (string.Compare(fileext.Trim(), StringTable.adz(468013169), true) == 0)
+                                    if (string.Compare(fileext.Trim(), StringTable.Get(468013169), true) == 0)
                                     {
-                                        ProcessStartInfo startinfo = new ProcessStartInfo(StringTable.adz(468013180), string.Format(StringTable.adz(468013194), localpath));
-                                        startinfo.Verb = StringTable.adz(468013209);
+                                        ProcessStartInfo startinfo = new ProcessStartInfo(StringTable.Get(468013180), string.Format(StringTable.Get(468013194), localpath));
+                                        startinfo.Verb = StringTable.Get(468013209);
                                         Process.Start(startinfo);
                                     }
-                                    else if (string.Compare(fileext.Trim(), StringTable.adz(468042762), true) == 0)
+                                    else if (string.Compare(fileext.Trim(), StringTable.Get(468042762), true) == 0)
                                     {
                                         ProcessStartInfo startinfo = new ProcessStartInfo(localpath);
-                                        startinfo.Verb = StringTable.adz(468013209);
+                                        startinfo.Verb = StringTable.Get(468013209);
                                         Process.Start(startinfo);
                                     }
                                 }
@@ -520,7 +520,7 @@ internal sealed class ManifestUpdater
 
     private void WaitForModuleUnload(string location, string backup)
     {
-        if (backup == StringTable.adz(468013221))
+        if (backup == StringTable.Get(468013221))
         {
             // Perform an app timer
             string stripped = Path.GetFileName(location);

@@ -109,7 +109,7 @@ internal sealed class PackageBuilder
 
         if (updated)
         {
-            if (project.ProjectType == PeltaLin.Core.ProjectType.Project)
+            if (project.ProjectType == PeltaLin.Core.ProjectType.Native)
             {
                 result = BuildStandardProject(project as Project);
             }
@@ -182,7 +182,7 @@ internal sealed class PackageBuilder
             }
 
             startInfo.RedirectStandardOutput = true;
-            startInfo.FileName = Path.Combine(Path.GetDirectoryName(AppPaths.un()), "winceCabs_edu.exe");
+            startInfo.FileName = Path.Combine(Path.GetDirectoryName(AppPaths.GetExecutablePath()), "winceCabs_edu.exe");
             startInfo.UseShellExecute = false;
             startInfo.CreateNoWindow = true;
             Process cabBuilderProcess = Process.Start(startInfo);
@@ -334,7 +334,7 @@ internal sealed class PackageBuilder
     {
         bool result = true;
 
-        if (project.ProjectType == PeltaLin.Core.ProjectType.Project)
+        if (project.ProjectType == PeltaLin.Core.ProjectType.Native)
         {
             Project mProject = project as Project;
 
@@ -443,9 +443,9 @@ internal sealed class PackageBuilder
             {
                 value = ("Create cab section file");
             }
-            else if (value.Contains(StringTable.adz(468049541)))
+            else if (value.Contains(StringTable.Get(468049541)))
             {
-                value = StringTable.adz(468049593);
+                value = StringTable.Get(468049593);
             }
 
             // Lines keep the order they first appeared in. Duplicates are dropped after
@@ -702,9 +702,9 @@ internal sealed class PackageBuilder
 
         string outputFile = Path.Combine(outputPath, project.Name + ".exe");
 
-        string defaultIconPath = Path.Combine(AppPaths.uo(), @"Template\Desktop\MSIDefaultIcon.ico");
-        string defaultImagePath = Path.Combine(AppPaths.uo(), @"Template\Desktop\HorBanner.bmp");
-        string setupFilePath = Path.Combine(AppPaths.uo(), StringTable.adz(468051344));
+        string defaultIconPath = Path.Combine(AppPaths.GetApplicationFolder(), @"Template\Desktop\MSIDefaultIcon.ico");
+        string defaultImagePath = Path.Combine(AppPaths.GetApplicationFolder(), @"Template\Desktop\HorBanner.bmp");
+        string setupFilePath = Path.Combine(AppPaths.GetApplicationFolder(), StringTable.Get(468051344));
 
         if (!string.IsNullOrEmpty(project.DesktopInstallerIconPath))
         {
@@ -836,14 +836,14 @@ internal sealed class PackageBuilder
 
     private string GetAppNameLine(Project project)
     {
-        return string.Format(StringTable.adz(468050449), project.Name);
+        return string.Format(StringTable.Get(468050449), project.Name);
     }
 
     private string GetWaitForTapLine(Project project)
     {
         if (project.Options.WaitForUserTap)
         {
-            return StringTable.adz(468050465);
+            return StringTable.Get(468050465);
         }
         return string.Empty;
     }
@@ -852,7 +852,7 @@ internal sealed class PackageBuilder
     {
         if (project.Options.SoftResetAfterInstallation)
         {
-            return StringTable.adz(468050475);
+            return StringTable.Get(468050475);
         }
         return string.Empty;
     }
@@ -861,7 +861,7 @@ internal sealed class PackageBuilder
     {
         if (project.Options.ShowFullScreen)
         {
-            return StringTable.adz(468050485);
+            return StringTable.Get(468050485);
         }
         return string.Empty;
     }
@@ -870,7 +870,7 @@ internal sealed class PackageBuilder
     {
         if (project.Options.ShowEula && File.Exists(project.Options.EulaTextFilePath))
         {
-            return string.Format(StringTable.adz(468050495), index.ToString(), project.Options.EulaTextFontSize);
+            return string.Format(StringTable.Get(468050495), index.ToString(), project.Options.EulaTextFontSize);
         }
         return string.Empty;
     }
@@ -879,7 +879,7 @@ internal sealed class PackageBuilder
     {
         if (File.Exists(project.Options.BannerImagePath))
         {
-            return StringTable.adz(468050513) + index.ToString();
+            return StringTable.Get(468050513) + index.ToString();
         }
         return string.Empty;
     }
@@ -888,7 +888,7 @@ internal sealed class PackageBuilder
     {
         if (File.Exists(imagePath))
         {
-            return StringTable.adz(468050513) + index.ToString();
+            return StringTable.Get(468050513) + index.ToString();
         }
         return string.Empty;
     }
@@ -896,14 +896,14 @@ internal sealed class PackageBuilder
     private string GetFontLine(Project project)
     {
         // Font sizes below 9 are raised to 9. For example, 7 becomes 9 and 12 stays 12.
-        return string.Format(StringTable.adz(468050524), project.Options.StatusInfoTextFontSize >= 9 ? project.Options.StatusInfoTextFontSize : 9);
+        return string.Format(StringTable.Get(468050524), project.Options.StatusInfoTextFontSize >= 9 ? project.Options.StatusInfoTextFontSize : 9);
     }
 
     private string GetLayoutLine(Project project)
     {
         int fontSize = project.Options.StatusInfoTextFontSize >= 9 ? project.Options.StatusInfoTextFontSize : 9;
 
-        return string.Format(StringTable.adz(468050538), new object[]
+        return string.Format(StringTable.Get(468050538), new object[]
         {
             project.Options.BannerLocation.X,
             project.Options.BannerLocation.Y,
@@ -935,8 +935,8 @@ internal sealed class PackageBuilder
             string outputPath = Path.Combine(Path.GetDirectoryName(project.DestinationPath), "Output");
             string outputFile = Path.Combine(outputPath, project.AppName + ".exe");
 
-            string iconPath = Path.Combine(Path.GetDirectoryName(AppPaths.un()), @"Template\Desktop\MSIDefaultIcon.ico");
-            string imagePath = Path.Combine(Path.GetDirectoryName(AppPaths.un()), @"Template\Desktop\HorBanner.bmp");
+            string iconPath = Path.Combine(Path.GetDirectoryName(AppPaths.GetExecutablePath()), @"Template\Desktop\MSIDefaultIcon.ico");
+            string imagePath = Path.Combine(Path.GetDirectoryName(AppPaths.GetExecutablePath()), @"Template\Desktop\HorBanner.bmp");
 
             if (File.Exists(project.DesktopInstallerIconPath))
             {
@@ -960,7 +960,7 @@ internal sealed class PackageBuilder
             {
                 // If the old installer cannot be deleted or the output folder cannot be created,
                 // the message is returned instead of running the script.
-                result = string.Format(StringTable.adz(468050608));
+                result = string.Format(StringTable.Get(468050608));
                 return result;
             }
 
@@ -985,7 +985,7 @@ internal sealed class PackageBuilder
         Process process = new Process();
         try
         {
-            process.StartInfo.FileName = Path.Combine(AppPaths.uo(), @"ExternalTools\CsScript\csscript.exe");
+            process.StartInfo.FileName = Path.Combine(AppPaths.GetApplicationFolder(), @"ExternalTools\CsScript\csscript.exe");
             process.StartInfo.Arguments = String.Format("\"{0}\"", filePath);
 
             process.StartInfo.UseShellExecute = false;
@@ -1041,27 +1041,27 @@ internal sealed class PackageBuilder
 
     private string GetToolPathLine()
     {
-        return string.Format(StringTable.adz(468050807), Path.Combine(Path.GetDirectoryName(AppPaths.un()), StringTable.adz(468050902)));
+        return string.Format(StringTable.Get(468050807), Path.Combine(Path.GetDirectoryName(AppPaths.GetExecutablePath()), StringTable.Get(468050902)));
     }
 
     private string WriteInstructionsFile(string workFolder, string iconPath, List<string> files, List<string> sectionFiles, CABProject project, string imagePath)
     {
         string instructionsPath = string.Empty;
-        string template = StringTable.adz(468050922);
+        string template = StringTable.Get(468050922);
         StringBuilder sections = new StringBuilder();
-        StringBuilder fileList = new StringBuilder(StringTable.adz(468052199));
+        StringBuilder fileList = new StringBuilder(StringTable.Get(468052199));
 
         foreach (string file in files)
         {
             sections.AppendLine();
-            sections.Append(string.Format(StringTable.adz(468052217), file));
+            sections.Append(string.Format(StringTable.Get(468052217), file));
             sections.AppendLine();
 
             // Each CAB file is followed by its own generated section file. Only the section file
             // names go into the file list.
             string regSection = ExportRegSection(file, workFolder, sectionFiles);
-            sections.Append(string.Format(StringTable.adz(468052217), regSection));
-            fileList.Append(string.Format(StringTable.adz(468052234), Path.GetFileName(regSection)));
+            sections.Append(string.Format(StringTable.Get(468052217), regSection));
+            fileList.Append(string.Format(StringTable.Get(468052234), Path.GetFileName(regSection)));
         }
 
         // Closes the quoted file list that the starting fragment opened.

@@ -32,17 +32,17 @@ public sealed class PackageFilesPanel : DockContent
     public PackageFilesPanel()
     {
         InitializeComponent();
-        Text = StringTable.adz(468026390);
-        if (AppHost.hz() != null && AppHost.hz().__nf543b409551e65b52488a1ba() != null)
+        Text = StringTable.Get(468026390);
+        if (AppHost.GetInstance() != null && AppHost.GetInstance().GetActiveProject() != null)
         {
-            fileBrowser.mf(AppHost.hz().__nf543b409551e65b52488a1ba().Images);
-            fileBrowser.mg(StringTable.adz(468025630));
-            fileBrowser.mf(StringTable.adz(468025615));
-            fileBrowser.mi(StringTable.adz(468029929));
-            fileBrowser.mh(StringTable.adz(468029105));
+            fileBrowser.SetNormalIcons(AppHost.GetInstance().GetMainView().Images);
+            fileBrowser.SetRootPath(StringTable.Get(468025630));
+            fileBrowser.SetSearchPattern(StringTable.Get(468025615));
+            fileBrowser.SetInitialDirectory(StringTable.Get(468029929));
+            fileBrowser.SetCurrentPath(StringTable.Get(468029105));
         }
-        addFilesButton.ToolTipText = StringTable.adz(468011450);
-        addFolderButton.ToolTipText = StringTable.adz(468011465);
+        addFilesButton.ToolTipText = StringTable.Get(468011450);
+        addFolderButton.ToolTipText = StringTable.Get(468011465);
     }
 
     /// <summary>
@@ -85,7 +85,7 @@ public sealed class PackageFilesPanel : DockContent
             moveUpButton,
             separator2});
         toolStrip.Location = new Point(10, 10);
-        toolStrip.Name = StringTable.adz(468033037);
+        toolStrip.Name = StringTable.Get(468033037);
         toolStrip.RenderMode = ToolStripRenderMode.System;
         toolStrip.Size = new Size(626, 25);
         toolStrip.TabIndex = 1;
@@ -93,86 +93,86 @@ public sealed class PackageFilesPanel : DockContent
         // addFilesButton
         // 
         addFilesButton.DisplayStyle = ToolStripItemDisplayStyle.Image;
-        addFilesButton.Image = (Image)resources.GetObject(StringTable.adz(468033058));
+        addFilesButton.Image = (Image)resources.GetObject(StringTable.Get(468033058));
         addFilesButton.ImageTransparentColor = Color.Magenta;
-        addFilesButton.Name = StringTable.adz(468033093);
+        addFilesButton.Name = StringTable.Get(468033093);
         addFilesButton.Size = new Size(23, 22);
-        addFilesButton.Text = StringTable.adz(468011450);
+        addFilesButton.Text = StringTable.Get(468011450);
         addFilesButton.Click += new EventHandler(AddFilesButton_Click);
         // 
         // addFolderButton
         // 
         addFolderButton.DisplayStyle = ToolStripItemDisplayStyle.Image;
-        addFolderButton.Image = (Image)resources.GetObject(StringTable.adz(468033398));
+        addFolderButton.Image = (Image)resources.GetObject(StringTable.Get(468033398));
         addFolderButton.ImageTransparentColor = Color.Magenta;
-        addFolderButton.Name = StringTable.adz(468033435);
+        addFolderButton.Name = StringTable.Get(468033435);
         addFolderButton.Size = new Size(23, 22);
-        addFolderButton.Text = StringTable.adz(468026714);
+        addFolderButton.Text = StringTable.Get(468026714);
         addFolderButton.Click += new EventHandler(AddFolderButton_Click);
         // 
         // removeButton
         // 
         removeButton.DisplayStyle = ToolStripItemDisplayStyle.Image;
-        removeButton.Image = (Image)resources.GetObject(StringTable.adz(468033141));
+        removeButton.Image = (Image)resources.GetObject(StringTable.Get(468033141));
         removeButton.ImageTransparentColor = Color.Magenta;
-        removeButton.Name = StringTable.adz(468033175);
+        removeButton.Name = StringTable.Get(468033175);
         removeButton.Size = new Size(23, 22);
-        removeButton.Text = StringTable.adz(468033228);
-        removeButton.ToolTipText = StringTable.adz(468033228);
+        removeButton.Text = StringTable.Get(468033228);
+        removeButton.ToolTipText = StringTable.Get(468033228);
         removeButton.Click += new EventHandler(RemoveButton_Click);
         // 
         // separator1
         // 
-        separator1.Name = StringTable.adz(468033247);
+        separator1.Name = StringTable.Get(468033247);
         separator1.Size = new Size(6, 25);
         // 
         // showAllButton
         // 
         showAllButton.DisplayStyle = ToolStripItemDisplayStyle.Image;
-        showAllButton.Image = (Image)resources.GetObject(StringTable.adz(468033273));
+        showAllButton.Image = (Image)resources.GetObject(StringTable.Get(468033273));
         showAllButton.ImageTransparentColor = Color.Magenta;
-        showAllButton.Name = StringTable.adz(468033313);
+        showAllButton.Name = StringTable.Get(468033313);
         showAllButton.Size = new Size(23, 22);
-        showAllButton.Text = StringTable.adz(468011486);
+        showAllButton.Text = StringTable.Get(468011486);
         showAllButton.Click += new EventHandler(ShowAllButton_Click);
         // 
         // moveDownButton
         // 
         moveDownButton.DisplayStyle = ToolStripItemDisplayStyle.Image;
         moveDownButton.Enabled = false;
-        moveDownButton.Image = (Image)resources.GetObject(StringTable.adz(468011507));
+        moveDownButton.Image = (Image)resources.GetObject(StringTable.Get(468011507));
         moveDownButton.ImageTransparentColor = Color.Magenta;
-        moveDownButton.Name = StringTable.adz(468014615);
+        moveDownButton.Name = StringTable.Get(468014615);
         moveDownButton.Size = new Size(23, 22);
-        moveDownButton.Text = StringTable.adz(468038438);
-        moveDownButton.ToolTipText = StringTable.adz(468038438);
+        moveDownButton.Text = StringTable.Get(468038438);
+        moveDownButton.ToolTipText = StringTable.Get(468038438);
         moveDownButton.Click += new EventHandler(MoveDownButton_Click);
         // 
         // moveUpButton
         // 
         moveUpButton.DisplayStyle = ToolStripItemDisplayStyle.Image;
         moveUpButton.Enabled = false;
-        moveUpButton.Image = (Image)resources.GetObject(StringTable.adz(468014645));
+        moveUpButton.Image = (Image)resources.GetObject(StringTable.Get(468014645));
         moveUpButton.ImageTransparentColor = Color.Magenta;
-        moveUpButton.Name = StringTable.adz(468014679);
+        moveUpButton.Name = StringTable.Get(468014679);
         moveUpButton.Size = new Size(23, 22);
-        moveUpButton.Text = StringTable.adz(468037878);
-        moveUpButton.ToolTipText = StringTable.adz(468037878);
+        moveUpButton.Text = StringTable.Get(468037878);
+        moveUpButton.ToolTipText = StringTable.Get(468037878);
         moveUpButton.Click += new EventHandler(MoveUpButton_Click);
         // 
         // separator2
         // 
-        separator2.Name = StringTable.adz(468033372);
+        separator2.Name = StringTable.Get(468033372);
         separator2.Size = new Size(6, 25);
         // 
         // okButton
         // 
         okButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
         okButton.Location = new Point(480, 416);
-        okButton.Name = StringTable.adz(468056635);
+        okButton.Name = StringTable.Get(468056635);
         okButton.Size = new Size(75, 23);
         okButton.TabIndex = 2;
-        okButton.Text = StringTable.adz(468056650);
+        okButton.Text = StringTable.Get(468056650);
         okButton.UseVisualStyleBackColor = true;
         okButton.Visible = false;
         okButton.Click += new EventHandler(OkButton_Click);
@@ -182,10 +182,10 @@ public sealed class PackageFilesPanel : DockContent
         cancelButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
         cancelButton.DialogResult = DialogResult.Cancel;
         cancelButton.Location = new Point(561, 416);
-        cancelButton.Name = StringTable.adz(468056659);
+        cancelButton.Name = StringTable.Get(468056659);
         cancelButton.Size = new Size(75, 23);
         cancelButton.TabIndex = 3;
-        cancelButton.Text = StringTable.adz(468056678);
+        cancelButton.Text = StringTable.Get(468056678);
         cancelButton.UseVisualStyleBackColor = true;
         cancelButton.Visible = false;
         cancelButton.Click += new EventHandler(CancelButton_Click);
@@ -193,17 +193,17 @@ public sealed class PackageFilesPanel : DockContent
         // fileBrowser
         // 
         fileBrowser.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-        fileBrowser.mk(StringTable.adz(468026390));
-        fileBrowser.mg((string)null);
-        fileBrowser.mf((string)null);
-        fileBrowser.mj(StringTable.adz(468027247));
-        fileBrowser.mf((ImageList)null);
+        fileBrowser.ShowToolTips(StringTable.Get(468026390));
+        fileBrowser.SetRootPath((string)null);
+        fileBrowser.SetSearchPattern((string)null);
+        fileBrowser.SetListFilter(StringTable.Get(468027247));
+        fileBrowser.SetNormalIcons((ImageList)null);
         fileBrowser.Location = new Point(10, 38);
-        fileBrowser.Name = StringTable.adz(468029996);
-        fileBrowser.mf(false);
+        fileBrowser.Name = StringTable.Get(468029996);
+        fileBrowser.ForbidDrag(false);
         fileBrowser.Size = new Size(626, 401);
-        fileBrowser.mi((string)null);
-        fileBrowser.mh((string)null);
+        fileBrowser.SetInitialDirectory((string)null);
+        fileBrowser.SetCurrentPath((string)null);
         fileBrowser.TabIndex = 0;
         // 
         // PackageFilesPanel
@@ -217,11 +217,11 @@ public sealed class PackageFilesPanel : DockContent
         Controls.Add(okButton);
         Controls.Add(toolStrip);
         Controls.Add(fileBrowser);
-        Font = new Font(StringTable.adz(468045778), 8.25F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
-        Icon = (System.Drawing.Icon)resources.GetObject(StringTable.adz(468043658));
-        Name = StringTable.adz(468014707);
+        Font = new Font(StringTable.Get(468045778), 8.25F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+        Icon = (System.Drawing.Icon)resources.GetObject(StringTable.Get(468043658));
+        Name = StringTable.Get(468014707);
         Padding = new Padding(10);
-        Text = StringTable.adz(468026390);
+        Text = StringTable.Get(468026390);
         Load += new EventHandler(PackageFilesPanel_Load);
         toolStrip.ResumeLayout(false);
         toolStrip.PerformLayout();
@@ -251,13 +251,13 @@ public sealed class PackageFilesPanel : DockContent
     {
         if (!IsLoaded())
         {
-            if (AppHost.hz().__nf543b409551e65b52488a1ba() != null)
+            if (AppHost.GetInstance().GetActiveProject() != null)
             {
-                fileBrowser.mg(AppHost.hz().__nf543b409551e65b52488a1ba().Files);
+                fileBrowser.SetSolutionShortcuts(AppHost.GetInstance().GetActiveProject().Files);
             }
 
-            fileBrowser.mf(new FileBrowserControl.ShortcutRemoveHandler(RemoveFiles));
-            fileBrowser.mf(new FileBrowserControl.ShortcutFindHandler(AddFilesToProject));
+            fileBrowser.SetShortcutRemoveHandler(new FileBrowserControl.ShortcutRemoveHandler(RemoveFiles));
+            fileBrowser.SetShortcutFindHandler(new FileBrowserControl.ShortcutFindHandler(AddFilesToProject));
 
             SetLoaded(true);
         }
@@ -265,18 +265,18 @@ public sealed class PackageFilesPanel : DockContent
 
     private void RemoveFiles(List<IFileBrowserEntry> files)
     {
-        if (AppHost.hz().__nf543b409551e65b52488a1ba() != null)
+        if (AppHost.GetInstance().GetActiveProject() != null)
         {
             foreach (IFileBrowserEntry file in files)
             {
-                AppHost.hz().__nf543b409551e65b52488a1ba().RemoveFile(file);
+                AppHost.GetInstance().GetActiveProject().RemoveFile(file);
             }
         }
     }
 
     private List<IFileBrowserEntry> AddFilesToProject(string destination, List<string> sources)
     {
-        if (AppHost.hz().__nf543b409551e65b52488a1ba() != null)
+        if (AppHost.GetInstance().GetActiveProject() != null)
         {
             return AddFiles(destination, sources);
         }
@@ -285,7 +285,7 @@ public sealed class PackageFilesPanel : DockContent
 
     private void RemoveButton_Click(object sender, EventArgs e)
     {
-        fileBrowser.akw();
+        fileBrowser.RemoveSelectedEntries();
     }
 
     /// <summary>
@@ -296,14 +296,14 @@ public sealed class PackageFilesPanel : DockContent
         using (OpenFileDialog dialog = new OpenFileDialog())
         {
             dialog.Multiselect = true;
-            dialog.Title = StringTable.adz(468014728);
-            dialog.Filter = StringTable.adz(468014777);
+            dialog.Title = StringTable.Get(468014728);
+            dialog.Filter = StringTable.Get(468014777);
             if (dialog.ShowDialog() == DialogResult.OK)
             {
-                string selectedPath = fileBrowser.ml();
+                string selectedPath = fileBrowser.GetCurrentPath();
                 if (string.IsNullOrEmpty(selectedPath))
                 {
-                    selectedPath = StringTable.adz(468043762);
+                    selectedPath = StringTable.Get(468043762);
                 }
 
                 List<string> paths = new List<string>();
@@ -318,7 +318,7 @@ public sealed class PackageFilesPanel : DockContent
     {
         // Initialize
         List<IFileBrowserEntry> entryList = new List<IFileBrowserEntry>();
-        IProject activeProject = AppHost.hz().__nf543b409551e65b52488a1ba();
+        IProject activeProject = AppHost.GetInstance().GetActiveProject();
 
         List<string> dupedFiles = new List<string>();
 
@@ -335,7 +335,7 @@ public sealed class PackageFilesPanel : DockContent
                 {
                     addedFolder = segments[segments.Length-1];
                 }
-                addedSubFiles.AddRange(Directory.GetFiles(selectedPath, StringTable.adz(468014857), SearchOption.AllDirectories));
+                addedSubFiles.AddRange(Directory.GetFiles(selectedPath, StringTable.Get(468014857), SearchOption.AllDirectories));
             }
             else
             {
@@ -366,7 +366,7 @@ public sealed class PackageFilesPanel : DockContent
 
                     // Add the file by specifying folder or local path
                     IFileBrowserEntry entry = activeProject.AddFile(addedSubFile, currentdestination);
-                    fileBrowser.mf(entry);
+                    fileBrowser.InsertSolutionShortcut(entry);
                 }
                 else if (dupedFiles != null)
                 {
@@ -385,19 +385,19 @@ public sealed class PackageFilesPanel : DockContent
         if (paths.Count > 0)
         {
             StringBuilder messageBuilder = new StringBuilder();
-            messageBuilder.Append(string.Format(StringTable.adz(468014867), paths.Count));
+            messageBuilder.Append(string.Format(StringTable.Get(468014867), paths.Count));
             for (Int32 index = 0; index < paths.Count; index++)
             {
                 string filename = paths[index];
                 messageBuilder.AppendLine(filename);
                 if (index > 10)
                 {
-                    messageBuilder.AppendLine(StringTable.adz(468042387));
+                    messageBuilder.AppendLine(StringTable.Get(468042387));
                     break;
                 }
             }
             
-            MessageBox.Show(messageBuilder.ToString(), StringTable.adz(468014954));
+            MessageBox.Show(messageBuilder.ToString(), StringTable.Get(468014954));
         }
     }
 
@@ -416,18 +416,18 @@ public sealed class PackageFilesPanel : DockContent
     {
         if (value)
         {
-            fileBrowser.akt();
+            fileBrowser.ShowAllEntries();
         }
         else
         {
-            fileBrowser.mh(AppHost.hz().__nf543b409551e65b52488a1ba().Files);
+            fileBrowser.ShowFolderView(AppHost.GetInstance().GetActiveProject().Files);
         }
 
         moveUpButton.Enabled = !value;
         moveDownButton.Enabled = !value;
         showAllButton.Checked = !value;
 
-        addFolderButton.Enabled = (fileBrowser.ml() != null);
+        addFolderButton.Enabled = (fileBrowser.GetCurrentPath() != null);
     }
 
     /// <summary>
@@ -435,13 +435,13 @@ public sealed class PackageFilesPanel : DockContent
     /// </summary>
     public void ShowEmbeddedView()
     {
-        Text = StringTable.adz(468015013);
+        Text = StringTable.Get(468015013);
 
         addFilesButton.Visible = false;
         showAllButton.Visible = false;
         removeButton.Visible = false;
 
-        fileBrowser.akv();
+        fileBrowser.ShowEmbeddedView();
     }
 
     /// <summary>
@@ -455,27 +455,27 @@ public sealed class PackageFilesPanel : DockContent
 
     private void MoveDownButton_Click(object sender, EventArgs e)
     {
-        List<IFileBrowserEntry> selectedfiles = fileBrowser.aku();
+        List<IFileBrowserEntry> selectedfiles = fileBrowser.GetSelectedEntries();
 
         if (selectedfiles != null && selectedfiles.Count > 0)
         {
-            AppHost.hz().__nf543b409551e65b52488a1ba().MoveFiles(selectedfiles, FileMoveDirection.Down);
+            AppHost.GetInstance().GetActiveProject().MoveFiles(selectedfiles, FileMoveDirection.Down);
 
             // Reload selected treeview node
-            fileBrowser.mg(false);
+            fileBrowser.ReloadCurrentFolder(false);
         }
     }
 
     private void MoveUpButton_Click(object sender, EventArgs e)
     {
-        List<IFileBrowserEntry> selectedfiles = fileBrowser.aku();
+        List<IFileBrowserEntry> selectedfiles = fileBrowser.GetSelectedEntries();
 
         if (selectedfiles != null && selectedfiles.Count > 0)
         {
-            AppHost.hz().__nf543b409551e65b52488a1ba().MoveFiles(selectedfiles, FileMoveDirection.Up);
+            AppHost.GetInstance().GetActiveProject().MoveFiles(selectedfiles, FileMoveDirection.Up);
 
             // Reload selected treeview node
-            fileBrowser.mg(true);
+            fileBrowser.ReloadCurrentFolder(true);
         }
     }
 
@@ -487,10 +487,10 @@ public sealed class PackageFilesPanel : DockContent
             if (result == DialogResult.OK)
             {
                 // User has entered a new path
-                if (fileBrowser.akq() != null)
+                if (fileBrowser.GetCurrentFolder() != null)
                 {
-                    fileBrowser.mf(fileBrowser.akq(), dialog.GetResult());
-                    fileBrowser.akq().Expand();
+                    fileBrowser.InsertSolutionFolder(fileBrowser.GetCurrentFolder(), dialog.GetResult());
+                    fileBrowser.GetCurrentFolder().Expand();
                 }
             }
         }
@@ -498,17 +498,17 @@ public sealed class PackageFilesPanel : DockContent
 
     public string GetSelectedPath()
     {
-        return fileBrowser.ml();
+        return fileBrowser.GetCurrentPath();
     }
 
     public string GetSelectedEntryPath()
     {
         string returnpath = string.Empty;
 
-        IFileBrowserEntry node = fileBrowser.akr();
+        IFileBrowserEntry node = fileBrowser.GetSelectedEntry();
         if (node != null)
         {
-            returnpath = AppPaths.un(node.GetDestination(), node.GetText());
+            returnpath = AppPaths.CombineDevicePath(node.GetDestination(), node.GetText());
         }
         
         return returnpath;
@@ -560,11 +560,11 @@ public sealed class PackageFilesPanel : DockContent
             if (splittedpath.Length > 0 && splittedpath[splittedpath.Length - 1].IndexOf('.') >= 0)
             {
                 // This is a file, trim to get the parent path
-                newpath = string.Join(StringTable.adz(468055074), splittedpath, 0, splittedpath.Length - 1);
+                newpath = string.Join(StringTable.Get(468055074), splittedpath, 0, splittedpath.Length - 1);
             }
         }
 
         // Selected a specific path if it exists
-        fileBrowser.mf((FolderTreeNode)null, newpath);
+        fileBrowser.InsertSolutionFolder((FolderTreeNode)null, newpath);
     }
 }

@@ -1170,6 +1170,7 @@ namespace PeltaLin
     {
       MainDockPanel = new DockPanel();
       MainDockPanel.Dock = DockStyle.Fill;
+      MainDockPanel.Theme = new PlainDockTheme();
       MainDockPanel.BackColor = Color.Beige;
       MainDockPanel.AllowEndUserDocking = false;
       MainDockPanel.AllowEndUserNestedDocking = false;
@@ -1206,6 +1207,7 @@ namespace PeltaLin
       sideProjectViewContent.DockAreas = DockAreas.DockLeft;      
 
       listContent.DockPanel = MainDockPanel;
+      sideProjectViewContent.Show(MainDockPanel);
       // The bottom view starts auto-hidden and is then hidden.
       currentProjectViewContent.DockState = DockState.DockBottomAutoHide;
       currentProjectViewContent.Hide();
@@ -1694,7 +1696,7 @@ namespace PeltaLin
 
     void AboutUsLinkClick(object sender, EventArgs e)
     {
-      using (AboutDialog aboutDialog = new AboutDialog())
+      using (AboutForm aboutDialog = new AboutForm())
       {
         aboutDialog.ShowDialog();
       }

@@ -11,6 +11,7 @@ namespace PeltaLin
     /// Project Root Class
     /// </summary>
     [XmlRoot]
+    [XmlInclude(typeof(PeltaLin.CABManagement.CABProject))]
     public class Project : IProject
     {
         private string _name;
@@ -505,7 +506,9 @@ namespace PeltaLin
         /// Both are public read/write properties, so XmlSerializer stores them as elements. A null
         /// value is left out of the file.
         /// </summary>
+        [System.ComponentModel.Category("Setup")]
         public string DesktopInstallerIconPath {get;set;}
+        [System.ComponentModel.Category("Setup")]
         public string DesktopInstallerImagePath { get; set; }
     }
 

@@ -58,6 +58,7 @@ namespace PeltaLin
             // Default target screen. Both rectangles above fit inside it.
             ScreenSize = new Size(240, 320);
             CenterHorizontally = false;
+            AdditionalBannerImagePaths = new List<string>();
         }
 
         /// <summary>
@@ -250,8 +251,8 @@ namespace PeltaLin
         [XmlElement]
         public List<string> AdditionalBannerImagePaths
         {
-            // Not assigned in the constructor. AddBackgroundImagePath and
-            // RemoveBackgroundImagePath need this list to be assigned first.
+            // Assigned in the constructor, so AddBackgroundImagePath and RemoveBackgroundImagePath
+            // always have a list.
             get;
             set;
         }

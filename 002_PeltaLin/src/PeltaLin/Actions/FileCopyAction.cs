@@ -222,14 +222,14 @@ namespace PeltaLin.Actions
         /// </summary>
         public override void UpdateDynamicPropertyDescriptor(string name)
         {
-            PeltaLin.PropertyGrid.TypeDescriptors.PropertyCommand psp = PropertyCommands.GetPropertyCommand(name);
+            PeltaLin.PropertyGrid.TypeDescriptors.PropertyCommand psp = PropertyCommands.GetProperty(name);
           
             // A property with no command yet gets one added to the shared set, so later calls find
             // and update it.
             if (psp == null)
             {
                 psp = new PeltaLin.PropertyGrid.TypeDescriptors.PropertyCommand(name, true, false);
-                PropertyCommands.AddPropertyCommand(psp);
+                PropertyCommands.Add(psp);
             }
             if (psp != null)
             {

@@ -1,0 +1,20 @@
+using System;
+using System.Windows.Forms;
+using PeltaLin;
+
+internal static class Program
+{
+    /// <summary>
+    /// Shows the splash, then runs the main window, opening the project given as first argument.
+    /// </summary>
+    [STAThread]
+    static void Main(string[] args)
+    {
+        Application.EnableVisualStyles();
+        SplashForm.ShowSplash();
+        SplashForm.StatusText = "Starting ...";
+        MainForm mainForm = new MainForm(args.Length > 0 ? args[0] : string.Empty);
+        AppHost.GetInstance().SetMainView(mainForm);
+        Application.Run(mainForm);
+    }
+}

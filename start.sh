@@ -1,0 +1,14 @@
+#!/usr/bin/env bash
+# Starts PeltaLin as a user runs it: the application service stand-in on 127.0.0.1, then the
+# starter, which runs the workspace (optionally opening the project file given).
+set -e
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+OUT=003_PeltaLinStarter/bin/Debug/net48
+[ -f "$OUT/PeltaLinStarter.exe" ] || dotnet build PeltaLin.sln
+if [ -f stubs/appservice/bin/Debug/net48/appservice.exe ]; then
+  mono stubs/appservice/bin/Debug/net48/appservice.exe 8731 "${PELTALIN_UPDATES:-stubs/appservice/updates}" &
+  SERVICE=$!
+  trap 'kill $SERVICE 2>/dev/null' EXIT
+fi
+mono "$OUT/PeltaLinStarter.exe" "$@"

@@ -1,0 +1,23 @@
+using System.ComponentModel;
+using System.IO;
+using PeltaLin;
+using Xunit;
+
+public class LicenseTests
+{
+    [Fact]
+    public void NoLicenceIsGrantedEvenWithALicenceFileInPlace()
+    {
+        ActivationLicense none = (ActivationLicense)LicenseManager.Validate(typeof(MainForm), new object());
+        Assert.Equal(LicenseFault.Missing, none.GetStatus());
+        Assert.Equal(LicenseKind.Unknown, none.GetLicenseType());
+
+        string folder = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "Packager_Mobile");
+        Directory.CreateDirectory(folder);
+        File.WriteAllText(Path.Combine(folder, "C41978CE-66B5-4787-A83E-CD1CD7C427DA.dat"), "<License><LicenseeName>a</LicenseeName></License>");
+        ActivationLicense withFile = (ActivationLicense)LicenseManager.Validate(typeof(MainForm), new object());
+
+        Assert.Equal(LicenseFault.Missing, withFile.GetStatus());
+        Assert.False(new ActivationLicenseProvider().SaveLicense(withFile, true));
+    }
+}
