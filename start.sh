@@ -11,4 +11,6 @@ if [ -f stubs/appservice/bin/Debug/net48/appservice.exe ]; then
   SERVICE=$!
   trap 'kill $SERVICE 2>/dev/null' EXIT
 fi
+# The starter runs a shadow copy of the workspace, so the native library is found through the path.
+export LD_LIBRARY_PATH="$PWD/$OUT${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
 mono "$OUT/PeltaLinStarter.exe" "$@"

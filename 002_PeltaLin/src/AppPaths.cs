@@ -8,9 +8,12 @@ using System.Text.RegularExpressions;
 /// </summary>
 internal static class AppPaths
 {
+    /// <summary>
+    /// The file the workspace was started from; the starter runs a shadow copy of it elsewhere.
+    /// </summary>
     public static string GetExecutablePath()
     {
-        return Assembly.GetExecutingAssembly().Location;
+        return new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath;
     }
 
     public static string GetApplicationFolder()
