@@ -16,6 +16,7 @@ static class Program
             return 1;
         }
         CompilerParameters parameters = new CompilerParameters(new string[] { "System.dll" });
+        parameters.GenerateExecutable = true;
         parameters.GenerateInMemory = true;
         CompilerResults results = new CSharpCodeProvider().CompileAssemblyFromSource(parameters, File.ReadAllText(args[0]));
         if (results.Errors.HasErrors)
