@@ -1575,6 +1575,10 @@ namespace PeltaLin
       {
         ((IViewLauncher)new ProjectEditor(defaultProjectFile)).Launch();
       }
+      if (new ApplicationSettings().CheckForUpdates && UpdateChecker.IsUpdateAvailable())
+      {
+        secondaryStatusLabel.Text = "A newer version is available: Help > Check for updates.";
+      }
     }
 
     private void CloseSplash()
