@@ -35,6 +35,7 @@ public class FileBrowserControl : UserControl
     readonly ToolTip toolTip = new ToolTip();
     readonly List<IFileBrowserEntry> entries = new List<IFileBrowserEntry>();
     FolderTreeNode rootNode;
+    FolderTreeNode selectedFolder;
     ShortcutRemoveHandler removeHandler;
     ShortcutFindHandler findHandler;
     string rootPath;
@@ -49,7 +50,7 @@ public class FileBrowserControl : UserControl
     {
         folderTree.Dock = DockStyle.Fill;
         folderTree.HideSelection = false;
-        folderTree.AfterSelect += delegate { ShowCurrentFolder(); };
+        folderTree.AfterSelect += delegate(object sender, TreeViewEventArgs e) { selectedFolder = e.Node as FolderTreeNode; ShowCurrentFolder(); };
         entryList.Dock = DockStyle.Fill;
         entryList.View = View.Details;
         entryList.FullRowSelect = true;
@@ -58,7 +59,7 @@ public class FileBrowserControl : UserControl
         entryList.Columns.Add("Destination", 180);
         entryList.Columns.Add("Source", 260);
         entryList.SelectedIndexChanged += delegate { ShowSelectedProperties(); };
-        entryList.ItemCheck += EntryListItemCheck;
+        entryList.ItemChecked += EntryListItemChecked;
         propertyGrid.Dock = DockStyle.Fill;
         propertyGrid.ToolbarVisible = false;
         propertyGrid.PropertyValueChanged += delegate { RefreshView(); };
@@ -221,9 +222,12 @@ public class FileBrowserControl : UserControl
         }
     }
 
+    /// <summary>
+    /// The folder last selected; Mono's tree view can drop its selection when a dialog closes.
+    /// </summary>
     public FolderTreeNode GetCurrentFolder()
     {
-        return folderTree.SelectedNode as FolderTreeNode;
+        return selectedFolder != null && selectedFolder.TreeView == folderTree ? selectedFolder : folderTree.SelectedNode as FolderTreeNode;
     }
 
     public string GetCurrentPath()
@@ -288,12 +292,14 @@ public class FileBrowserControl : UserControl
         ShowCurrentFolder();
     }
 
-    void EntryListItemCheck(object sender, ItemCheckEventArgs e)
+    /// <summary>
+    /// In delete mode, checking an entry removes it.
+    /// </summary>
+    void EntryListItemChecked(object sender, ItemCheckedEventArgs e)
     {
-        if (deleteMode && e.NewValue == CheckState.Checked)
+        if (deleteMode && e.Item.Checked)
         {
-            IFileBrowserEntry entry = (IFileBrowserEntry)entryList.Items[e.Index].Tag;
-            BeginInvoke(new MethodInvoker(delegate { RemoveEntries(new List<IFileBrowserEntry>(new IFileBrowserEntry[] { entry })); }));
+            RemoveEntries(new List<IFileBrowserEntry>(new IFileBrowserEntry[] { (IFileBrowserEntry)e.Item.Tag }));
         }
     }
 
@@ -353,6 +359,7 @@ public class FileBrowserControl : UserControl
             node = EnsureFolder(path);
         }
         folderTree.SelectedNode = node;
+        selectedFolder = node;
         node.EnsureVisible();
         ShowCurrentFolder();
     }

@@ -60,7 +60,8 @@ public sealed class ListContent : DockContent
         registryMenu.Items.Add("Delete", null, delegate { DeleteRegistryNode(projectTree.SelectedNode); });
         registryMenu.Opening += delegate(object sender, CancelEventArgs e)
         {
-            TreeNode node = projectTree.SelectedNode;
+            TreeNode node = projectTree.GetNodeAt(projectTree.PointToClient(Control.MousePosition)) ?? projectTree.SelectedNode;
+            projectTree.SelectedNode = node;
             bool isKey = node is RegistryKeyNode;
             bool isValue = node != null && node.Tag is RegistryEntry;
             e.Cancel = !isKey && !isValue;

@@ -157,6 +157,11 @@ public class PlainDockTheme : ThemeBase
             return Font.Height + 8;
         }
 
+        protected override void OnRefreshChanges()
+        {
+            Invalidate();
+        }
+
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
