@@ -171,14 +171,49 @@ public sealed class ListContent : DockContent
             content.Text = "Settings";
             PropertyGrid grid = new PropertyGrid();
             grid.Dock = DockStyle.Fill;
-            grid.BrowsableAttributes = new AttributeCollection(new CategoryAttribute(CABProject.SetupCategory));
-            grid.SelectedObject = Project;
+            grid.SelectedObject = new SetupProperties(Project);
             content.Controls.Add(grid);
             Show(content);
         }
         else
         {
             Show(new EulaSettingsPanel());
+        }
+    }
+
+    /// <summary>
+    /// The properties of a CAB project that its setup uses, for the Settings grid.
+    /// </summary>
+    internal sealed class SetupProperties : CustomTypeDescriptor
+    {
+        readonly object project;
+
+        public SetupProperties(object project) : base(TypeDescriptor.GetProvider(project).GetTypeDescriptor(project))
+        {
+            this.project = project;
+        }
+
+        public override PropertyDescriptorCollection GetProperties(Attribute[] attributes)
+        {
+            List<PropertyDescriptor> setup = new List<PropertyDescriptor>();
+            foreach (PropertyDescriptor property in base.GetProperties(attributes))
+            {
+                if (property.Category == CABProject.SetupCategory)
+                {
+                    setup.Add(property);
+                }
+            }
+            return new PropertyDescriptorCollection(setup.ToArray());
+        }
+
+        public override PropertyDescriptorCollection GetProperties()
+        {
+            return GetProperties(null);
+        }
+
+        public override object GetPropertyOwner(PropertyDescriptor pd)
+        {
+            return project;
         }
     }
 
