@@ -20,48 +20,43 @@ namespace PeltaLin
             using (PackageFilesPanel panel = new PackageFilesPanel())
             {
                 panel.SetButtonsVisible(true);
-                panel.ShowEmbeddedView();
+                Prepare(panel);
                 panel.SetRootFolder(value as string);
-                if (panel.ShowDialog() == DialogResult.OK && !string.IsNullOrEmpty(panel.GetSelectedPath()))
+                if (panel.ShowDialog() == DialogResult.OK && !string.IsNullOrEmpty(GetPicked(panel)))
                 {
-                    return panel.GetSelectedPath();
+                    return GetPicked(panel);
                 }
             }
             return value;
+        }
+
+        protected virtual void Prepare(PackageFilesPanel panel)
+        {
+            panel.ShowEmbeddedView();
+        }
+
+        protected virtual string GetPicked(PackageFilesPanel panel)
+        {
+            return panel.GetSelectedPath();
         }
     }
 }
 
 namespace PeltaLin.ProjectBase
 {
-    using System;
-    using System.ComponentModel;
-    using System.Drawing.Design;
-    using System.Windows.Forms;
-
     /// <summary>
     /// Picks a file of the project, as the target of a shortcut.
     /// </summary>
-    public class ShortcutTargetPathUrlEditor : UITypeEditor
+    public class ShortcutTargetPathUrlEditor : DestinationPathEditor
     {
-        public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+        protected override void Prepare(PackageFilesPanel panel)
         {
-            return UITypeEditorEditStyle.Modal;
+            panel.HideToolStrip();
         }
 
-        public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
+        protected override string GetPicked(PackageFilesPanel panel)
         {
-            using (PackageFilesPanel panel = new PackageFilesPanel())
-            {
-                panel.SetButtonsVisible(true);
-                panel.HideToolStrip();
-                panel.SetRootFolder(value as string);
-                if (panel.ShowDialog() == DialogResult.OK && !string.IsNullOrEmpty(panel.GetSelectedEntryPath()))
-                {
-                    return panel.GetSelectedEntryPath();
-                }
-            }
-            return value;
+            return panel.GetSelectedEntryPath();
         }
     }
 }
