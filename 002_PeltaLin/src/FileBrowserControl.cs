@@ -142,12 +142,12 @@ public class FileBrowserControl : UserControl
     /// </summary>
     public void SetSolutionShortcuts(List<IFileBrowserEntry> list)
     {
-        string selected = GetCurrentPath() ?? currentPath;
+        string selected = GetCurrentPath();
         entries.Clear();
         entries.AddRange(list.FindAll(delegate(IFileBrowserEntry entry) { return entry != null; }));
         showAll = false;
         BuildTree();
-        SelectFolder(selected);
+        SelectFolder(selected ?? FindFolder(currentPath, false).Path);
     }
 
     public void ShowFolderView(List<IFileBrowserEntry> list)
@@ -327,6 +327,11 @@ public class FileBrowserControl : UserControl
     /// </summary>
     FolderTreeNode EnsureFolder(string destination)
     {
+        return FindFolder(destination, true);
+    }
+
+    FolderTreeNode FindFolder(string destination, bool create)
+    {
         string key = FolderKey(destination);
         FolderTreeNode node = rootNode;
         string path = key.StartsWith("\\") ? "\\" : string.Empty;
@@ -343,6 +348,10 @@ public class FileBrowserControl : UserControl
             }
             if (child == null)
             {
+                if (!create)
+                {
+                    return rootNode;
+                }
                 child = new FolderTreeNode(segment, path);
                 node.Nodes.Add(child);
             }
