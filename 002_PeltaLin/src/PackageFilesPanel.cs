@@ -254,6 +254,8 @@ public sealed class PackageFilesPanel : DockContent
             if (AppHost.GetInstance().GetActiveProject() != null)
             {
                 fileBrowser.SetSolutionShortcuts(AppHost.GetInstance().GetActiveProject().Files);
+                // Leaves the flat view off and the move buttons enabled.
+                SetShowAll(false);
             }
 
             fileBrowser.SetShortcutRemoveHandler(new FileBrowserControl.ShortcutRemoveHandler(RemoveFiles));
@@ -406,7 +408,7 @@ public sealed class PackageFilesPanel : DockContent
     /// </summary>
     private void ShowAllButton_Click(object sender, EventArgs e)
     {
-        SetShowAll(showAllButton.Checked);
+        SetShowAll(!showAllButton.Checked);
     }
 
     /// <summary>
@@ -425,7 +427,7 @@ public sealed class PackageFilesPanel : DockContent
 
         moveUpButton.Enabled = !value;
         moveDownButton.Enabled = !value;
-        showAllButton.Checked = !value;
+        showAllButton.Checked = value;
 
         addFolderButton.Enabled = (fileBrowser.GetCurrentPath() != null);
     }

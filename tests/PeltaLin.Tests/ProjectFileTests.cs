@@ -57,4 +57,19 @@ public class ProjectFileTests
         Assert.Equal("44|2|2147483649|Software|1|Name|v", entry.GetActionLineText(4));
         Assert.Equal(@"""HKCU"",""Software"",""Name"",0x00000002,""v""", entry.GetRegSetupText());
     }
+
+    [Fact]
+    public void CabInstalledAfterCopyCarriesItsFileInfoAndFlags()
+    {
+        string cab = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".cab");
+        File.WriteAllText(cab, "not a real cabinet");
+        FileCopyAction copy = new FileCopyAction { SourceFilePath = cab, ActivateAfterCopy = true, IgnoreIfAlreadyInstalled = true };
+
+        string[] fields = copy.GetLineText(0).Split('|');
+
+        Assert.Equal("2", fields[3]);
+        Assert.Equal("1", fields[5]);
+        Assert.Equal(FileInfoReader.ReadFileInfo(cab), fields[6]);
+        Assert.Equal("0", fields[7]);
+    }
 }

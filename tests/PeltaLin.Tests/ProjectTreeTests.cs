@@ -52,6 +52,13 @@ public class ProjectTreeTests
 
         Ui.Click(panel, "RemoveButton_Click");
         Assert.Equal(first, ((FileCopyAction)project.Actions.Single()).SourceFilePath);
+
+        ((IProject)project).AddFile(second, @"\Windows");
+        browser.InsertSolutionShortcut(project.Actions[1] as IFileBrowserEntry);
+        Ui.Click(panel, "ShowAllButton_Click");
+        Assert.Equal(new[] { @"\Program Files\Demo\", @"\Windows" }, list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
+        Ui.Click(panel, "ShowAllButton_Click");
+        Assert.Single(list.Items);
         panel.Close();
     }
 
