@@ -11,6 +11,7 @@ internal static class Program
     static void Main(string[] args)
     {
         Application.EnableVisualStyles();
+        Application.ThreadException += delegate(object sender, System.Threading.ThreadExceptionEventArgs e) { ErrorReporter.Report(e.Exception, true, null); };
         SplashForm.ShowSplash();
         SplashForm.StatusText = "Starting ...";
         MainForm mainForm = new MainForm(args.Length > 0 ? args[0] : string.Empty);
