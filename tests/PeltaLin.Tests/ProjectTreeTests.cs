@@ -11,14 +11,6 @@ using Xunit;
 
 public class ProjectTreeTests
 {
-    static T Open<T>() where T : Project, new()
-    {
-        T project = new T();
-        AppHost.GetInstance().SetActiveProject(project);
-        AppHost.GetInstance().SetMainView(Ui.MainView);
-        return project;
-    }
-
     static string SourceFile(string name)
     {
         string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + name);
@@ -29,7 +21,7 @@ public class ProjectTreeTests
     [Fact]
     public void FilesDroppedOnAFolderAreAddedMovedAndRemovedThroughThePanel()
     {
-        Project project = Open<Project>();
+        Project project = Ui.Open<Project>();
         PackageFilesPanel panel = new PackageFilesPanel();
         panel.Show();
         FileBrowserControl browser = panel.Controls.OfType<FileBrowserControl>().Single();
@@ -65,7 +57,7 @@ public class ProjectTreeTests
     [Fact]
     public void ShortcutIsAddedInTheSelectedFolderAndRemovedInDeleteMode()
     {
-        Project project = Open<Project>();
+        Project project = Ui.Open<Project>();
         DockedShortcutsForm form = new DockedShortcutsForm();
         form.Show();
         FileBrowserControl view = Ui.Field<FileBrowserControl>(form, "favoritesView");
@@ -102,7 +94,7 @@ public class ProjectTreeTests
     [Fact]
     public void DestinationPickerReturnsTheChosenFolder()
     {
-        Project project = Open<Project>();
+        Project project = Ui.Open<Project>();
         ((IProject)project).AddFile(SourceFile("a.exe"), @"\Program Files\Demo");
         object chosen = null;
 
@@ -119,11 +111,11 @@ public class ProjectTreeTests
     public void TreeListsThePartsOfEachProjectKind()
     {
         ListContent tree = new ListContent();
-        Open<Project>();
+        Ui.Open<Project>();
         tree.SwitchToMainView();
         Assert.Equal(new[] { "Files", "Shortcuts", "Registry", "Settings", "Build", "Output" }, tree.Tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
 
-        Open<CABProject>();
+        Ui.Open<CABProject>();
         tree.SwitchToMainView();
         Assert.Equal(new[] { "Files", "Shortcuts", "Registry", "Settings", "CAB files", "Build", "Output" }, tree.Tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
         Assert.Equal(new[] { "HKCR", "HKCU", "HKLM" }, tree.Tree.Nodes[0].Nodes[2].Nodes.Cast<TreeNode>().Select(n => n.Text));

@@ -6,14 +6,6 @@ using Xunit;
 
 public class RegistryAndSettingsTests
 {
-    static T Open<T>() where T : Project, new()
-    {
-        T project = new T();
-        AppHost.GetInstance().SetActiveProject(project);
-        AppHost.GetInstance().SetMainView(Ui.MainView);
-        return project;
-    }
-
     /// <summary>
     /// Adds a value under HKLM from the tree and fills the value form with the data.
     /// </summary>
@@ -47,7 +39,7 @@ public class RegistryAndSettingsTests
     [Fact]
     public void ValuesAddedFromTheTreeKeepTheirTypeAndData()
     {
-        Project project = Open<Project>();
+        Project project = Ui.Open<Project>();
         ListContent tree = new ListContent();
         tree.SwitchToMainView();
 
@@ -64,7 +56,7 @@ public class RegistryAndSettingsTests
     [Fact]
     public void DwordThatIsNotAnUnsignedNumberIsRefused()
     {
-        Project project = Open<Project>();
+        Project project = Ui.Open<Project>();
         ListContent tree = new ListContent();
         tree.SwitchToMainView();
 
@@ -78,7 +70,7 @@ public class RegistryAndSettingsTests
     [Fact]
     public void EulaPanelWritesTheOptions()
     {
-        Project project = Open<Project>();
+        Project project = Ui.Open<Project>();
         EulaSettingsPanel panel = new EulaSettingsPanel();
         panel.Show();
 
@@ -102,7 +94,7 @@ public class RegistryAndSettingsTests
     [Fact]
     public void CabListRemovesTheSelectedFileFromTheProject()
     {
-        CABProject project = Open<CABProject>();
+        CABProject project = Ui.Open<CABProject>();
         project.AdditionalCABFiles.Add(new CABFile { FilePath = "/data/one.cab" });
         project.AdditionalCABFiles.Add(new CABFile { FilePath = "/data/two.cab" });
         CabFileListPanel panel = new CabFileListPanel();

@@ -17,6 +17,17 @@ static class Ui
         get { return mainView ?? (mainView = new MainForm()); }
     }
 
+    /// <summary>
+    /// Makes a new project the active one, in the main window.
+    /// </summary>
+    public static T Open<T>() where T : Project, new()
+    {
+        T project = new T();
+        AppHost.GetInstance().SetActiveProject(project);
+        AppHost.GetInstance().SetMainView(MainView);
+        return project;
+    }
+
     public static void WithDialog(Action action, Action<Form> handle)
     {
         Timer timer = new Timer();
