@@ -26,11 +26,6 @@ public sealed class BuildView : DockContent, IViewLauncher
         Controls.Add(logGrid);
     }
 
-    internal DataGridView Log
-    {
-        get { return logGrid; }
-    }
-
     public void Launch()
     {
         IProject project = AppHost.GetInstance().GetActiveProject();

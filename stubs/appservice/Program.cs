@@ -21,7 +21,7 @@ public static class AppService
             return 1;
         }
         HttpListener listener = Start(int.Parse(args[0]), args[1]);
-        Console.WriteLine("Application service on " + listener.Prefixes.Count + " prefix, serving " + args[1]);
+        Console.WriteLine("Application service on http://127.0.0.1:" + args[0] + "/, serving " + args[1]);
         System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
         return 0;
     }

@@ -6,7 +6,6 @@ namespace PeltaLin.CABManagement
     using System.ComponentModel;
     using System.IO;
     using System.Text;
-    using System.Xml.Serialization;
     using PeltaLin.Actions;
     using PeltaLin.Core;
 
@@ -128,8 +127,7 @@ namespace PeltaLin.CABManagement
         /// </summary>
         string DestinationFolder(string destination)
         {
-            string folder = string.IsNullOrEmpty(destination) || destination == "{PROGRAMFILESDIR}" ? "%InstallDir%" : destination.TrimEnd('\\');
-            return folder;
+            return string.IsNullOrEmpty(destination) || destination == "{PROGRAMFILESDIR}" ? "%InstallDir%" : destination.TrimEnd('\\');
         }
     }
 }
