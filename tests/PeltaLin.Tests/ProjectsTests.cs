@@ -1,5 +1,7 @@
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using PeltaLin;
 using PeltaLin.CABManagement;
@@ -89,5 +91,25 @@ public class ProjectsTests
         Project read = Project.ReadProjectFile(path);
         Assert.Equal("Renamed project", read.Name);
         Assert.True(read.Options.ShowFullScreen);
+    }
+
+    [Fact]
+    public void NameBoxRenamesTheProjectAndRefusesInvalidCharacters()
+    {
+        Project project = Ui.Open<Project>();
+        ((IProject)project).DestinationPath = Path.Combine(Path.GetTempPath(), "Named.mpkgproj");
+        // What MainForm_Load prepares before a project opens: the base title and the dock layout.
+        Ui.MainView.Tag = "PeltaLin";
+        typeof(MainForm).GetMethod("CreateDefaultLayout", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Ui.MainView, null);
+        Ui.MainView.ProcessOpenProject(project);
+        ToolStripTextBox nameBox = Ui.Field<ToolStripTextBox>(Ui.MainView, "projectNameTextBox");
+
+        nameBox.Text = "Renamed";
+        Assert.True(nameBox.GetPreferredSize(Size.Empty).Width >= 200);
+        bool told = false;
+        Ui.WithDialog(delegate { nameBox.Text = "Re/named"; }, delegate(Form message) { told = true; message.Close(); });
+
+        Assert.True(told);
+        Assert.Equal("Renamed", project.Name);
     }
 }

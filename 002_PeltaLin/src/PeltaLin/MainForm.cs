@@ -956,6 +956,8 @@ namespace PeltaLin
       this.projectNameTextBox.MaxLength = 260;
       this.projectNameTextBox.Name = StringTable.Get(468041109);
       this.projectNameTextBox.Size = new Size(200, 35);
+      // Mono sizes a tool strip text box to its text; the minimum keeps the designed width.
+      this.projectNameTextBox.TextBox.MinimumSize = new Size(200, 0);
       this.projectNameTextBox.Validating += new CancelEventHandler(this.ProjectNameValidating);
       this.projectNameTextBox.KeyPress += new KeyPressEventHandler(this.ProjectNameKeyPress);
       this.projectNameTextBox.TextChanged += new EventHandler(this.ProjectNameTextChanged);
