@@ -48,7 +48,7 @@ public sealed class SplashForm : Form
         instance = null;
         if (splash != null && !splash.IsDisposed)
         {
-            splash.BeginInvoke(new MethodInvoker(splash.Close));
+            splash.Close();
         }
     }
 }

@@ -1,5 +1,7 @@
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using PeltaLin;
 using Xunit;
 
@@ -19,5 +21,21 @@ public class LicenseTests
 
         Assert.Equal(LicenseFault.Missing, withFile.GetStatus());
         Assert.False(new ActivationLicenseProvider().SaveLicense(withFile, true));
+    }
+
+    [Fact]
+    public void LoadWithoutLicenceAsksForActivationAndClosesTheSplash()
+    {
+        SplashForm.ShowSplash();
+        MainForm form = new MainForm(string.Empty);
+        AppHost.GetInstance().SetMainView(form);
+        bool asked = false;
+
+        // Showing the window runs its Load handler, as Application.Run does.
+        Ui.WithDialog(delegate { form.Show(); }, delegate(Form dialog) { asked = dialog is LicenseDialog; dialog.Close(); });
+
+        Assert.True(asked);
+        Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), open => open is SplashForm);
+        form.Dispose();
     }
 }

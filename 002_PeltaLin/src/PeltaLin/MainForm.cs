@@ -1568,8 +1568,8 @@ namespace PeltaLin
         CloseSplash();
         ProceedWithNewProduct();
       }
-      // CloseSplash can run twice on the fault paths. It starts an asynchronous close and then
-      // activates this form.
+      // CloseSplash can run twice on the fault paths. It closes the splash and then activates this
+      // form.
       CloseSplash();
       // The project file passed to the constructor opens only after the licence step, even when
       // the tabs stay disabled.
