@@ -66,6 +66,14 @@ public sealed class BuildView : DockContent, IViewLauncher
     void AddLogRow(string message, double percentage, BuildStatus status)
     {
         string text = status == BuildStatus.FileNotFound ? "File not found: " + message : message;
-        BeginInvoke(new MethodInvoker(delegate { logGrid.Rows.Add(text, DateTime.Now.ToString("T")); }));
+        string time = DateTime.Now.ToString("T");
+        // One row a line: Mono's grid shows only the first line of a cell and does not grow the row.
+        BeginInvoke(new MethodInvoker(delegate
+        {
+            foreach (string line in text.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                logGrid.Rows.Add(line, time);
+            }
+        }));
     }
 }

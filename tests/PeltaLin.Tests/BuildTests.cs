@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
 using PeltaLin;
 using PeltaLin.CABManagement;
 using PeltaLin.Core;
@@ -122,5 +125,33 @@ public class BuildTests
         string listing = System.Diagnostics.Process.Start(list).StandardOutput.ReadToEnd();
         Assert.Contains("a.exe", listing);
         Assert.Contains("b.txt", listing);
+    }
+
+    [Fact]
+    public void BuildDocumentShowsEveryLineOfTheToolLogWithItsTime()
+    {
+        CABProject project = MakeProject<CABProject>(NewFolder(), "a.exe", "b.txt");
+        MainForm main = new MainForm();
+        typeof(MainForm).GetMethod("CreateDefaultLayout", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, null);
+        // As when the window is shown: the build posts its rows and progress to the window's handle.
+        Assert.NotEqual(System.IntPtr.Zero, main.Handle);
+        AppHost.GetInstance().SetMainView(main);
+        AppHost.GetInstance().SetActiveProject(project);
+        BuildView view = new BuildView();
+
+        view.Launch();
+        DataGridView grid = Ui.Field<DataGridView>(view, "logGrid");
+        List<string> rows = new List<string>();
+        for (int wait = 0; wait < 300 && !rows.Contains("Output:"); wait++)
+        {
+            System.Threading.Thread.Sleep(100);
+            Application.DoEvents();
+            rows = grid.Rows.Cast<DataGridViewRow>().Select(row => (string)row.Cells[0].Value).ToList();
+        }
+
+        Assert.Contains("Output:", rows);
+        Assert.Contains(rows, row => row.StartsWith("Adding ") && row.EndsWith("b.txt"));
+        Assert.All(grid.Rows.Cast<DataGridViewRow>(), row => Assert.False(((string)row.Cells[0].Value).Contains("\n") || string.IsNullOrEmpty((string)row.Cells[1].Value)));
+        main.Dispose();
     }
 }
