@@ -125,6 +125,7 @@ internal sealed class FileInfoReader {
                     // Waits at most 500 ms; if the tool has not written its output by then, the
                     // result stays empty.
                     process.WaitForExit(500);
+                    process.Dispose();
                     outputPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), StringTable.Get(468034960));
                     if (System.IO.File.Exists(outputPath)) {
                         try {

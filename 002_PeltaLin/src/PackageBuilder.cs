@@ -16,6 +16,7 @@ using PeltaLin;
 using PeltaLin.CABManagement;
 using PeltaLin.Core;
 using System.Threading;
+using System.Threading.Tasks;
 using PeltaLin.Properties;
 using System.Reflection;
 
@@ -193,6 +194,7 @@ internal sealed class PackageBuilder
             // here at once. BeginOutputReadLine is never called, so the handler attached above is
             // not fed by this process.
             output = cabBuilderProcess.StandardOutput.ReadToEnd();
+            cabBuilderProcess.Close();
 
 
             output = FormatOutPut(output);
@@ -298,9 +300,9 @@ internal sealed class PackageBuilder
                     if (OnUpdateProcessInfo != null)
                     {
                         OnUpdateProcessInfo(output.Trim(), 0, BuildStatus.None);
-                        // If the instruction script printed nothing, a plain success status is
-                        // added.
-                        if (string.IsNullOrEmpty(instructions.Trim()))
+                        // If the CAB was made and the instruction script printed nothing, a plain
+                        // success status is added.
+                        if (success && string.IsNullOrEmpty(instructions.Trim()))
                         {
                             OnUpdateProcessInfo(string.Format("Success"), 0, BuildStatus.BuildSuccess);
                         }
@@ -609,7 +611,7 @@ internal sealed class PackageBuilder
                 }
             }
 
-            success = true;
+            success = File.Exists(output);
 
             if (success && warning)
             {
@@ -630,8 +632,10 @@ internal sealed class PackageBuilder
 
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            if (OnUpdateProcessInfo != null)
+                OnUpdateProcessInfo(string.Format("Failed. Error: {0}", ex.Message), 0, BuildStatus.BuildFailed);
         }
 
         if (success)
@@ -685,9 +689,11 @@ internal sealed class PackageBuilder
 
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 success = false;
+                if (OnUpdateProcessInfo != null)
+                    OnUpdateProcessInfo(string.Format("Failed. Error: {0}", ex.Message), 0, BuildStatus.BuildFailed);
             }
         }
 
@@ -744,12 +750,16 @@ internal sealed class PackageBuilder
         string filePath = Path.ChangeExtension(Path.Combine(path, Path.GetRandomFileName()), ".airi");
         File.WriteAllText(filePath, resourcePath);
 
-        string execute = ExecuteCSScript(filePath);
-
-        // This runs only if the script returns. An exception leaves the temp file and folder in
-        // place.
-        File.Delete(filePath);
-        Directory.Delete(path);
+        string execute;
+        try
+        {
+            execute = ExecuteCSScript(filePath);
+        }
+        finally
+        {
+            File.Delete(filePath);
+            Directory.Delete(path);
+        }
 
         return execute;
 
@@ -995,10 +1005,11 @@ internal sealed class PackageBuilder
             process.StartInfo.RedirectStandardOutput = true;
             process.Start();
 
-            // Standard output is read fully before standard error. A script that fills the error
-            // pipe first could block both processes.
+            // Standard error is read while standard output is read fully, so a script that fills
+            // the error pipe first cannot block both processes.
+            Task<string> error = process.StandardError.ReadToEndAsync();
             output = process.StandardOutput.ReadToEnd();
-            output = output + Environment.NewLine + process.StandardError.ReadToEnd();
+            output = output + Environment.NewLine + error.Result;
             process.WaitForExit();
         }
         finally

@@ -104,6 +104,20 @@ public class BuildTests
     }
 
     [Fact]
+    public void OutputFolderThatCannotBeMadeFailsTheBuild()
+    {
+        string folder = NewFolder();
+        Project project = MakeProject<Project>(folder, "a.exe");
+        File.WriteAllText(Path.Combine(folder, "Output"), "a file in the way");
+
+        bool result;
+        List<string> log = Build(project, out result);
+
+        Assert.False(result);
+        Assert.StartsWith("BuildFailed: Failed. Error: ", log.Last());
+    }
+
+    [Fact]
     public void CabProjectBuildsCabWithItsFiles()
     {
         string folder = NewFolder();
