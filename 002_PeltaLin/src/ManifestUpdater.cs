@@ -306,7 +306,7 @@ internal sealed class ManifestUpdater
 
                 if (element.HasAttribute(StringTable.Get(468014071)))
                 {
-                    downloadUri = element.Attributes[StringTable.Get(468014071)].Value.ToLower();
+                    downloadUri = element.Attributes[StringTable.Get(468014071)].Value;
                 }
 
                 if (element.HasAttribute(StringTable.Get(468013083)))
@@ -412,6 +412,9 @@ internal sealed class ManifestUpdater
 
                                     // Update a back list
                                     RestoreFiles(processedpath, rejectedfiles);
+
+                                    // Exit
+                                    break;
                                 }
                             }
                         }
@@ -454,6 +457,9 @@ internal sealed class ManifestUpdater
 
                                 // Update files
                                 RestoreFiles(processedpath, rejectedfiles);
+
+                                // Exit
+                                break;
                             }
                         }
                     }
@@ -495,17 +501,19 @@ internal sealed class ManifestUpdater
     private void DownloadFile(string remotepath, string locpathalocpat)
     {
         WebClient client = new WebClient();
+        AsyncCompletedEventArgs completed = null;
         client.CachePolicy = new RequestCachePolicy(RequestCacheLevel.NoCacheNoStore);
 
         // Update progress
         client.DownloadFileCompleted += Client_DownloadFileCompleted;
+        client.DownloadFileCompleted += delegate(object sender, AsyncCompletedEventArgs e) { completed = e; };
         client.DownloadProgressChanged += Client_DownloadProgressChanged;
 
         // Download the file
         client.DownloadFileAsync(new Uri(remotepath), locpathalocpat);
 
-        // Wait
-        while (client.IsBusy)
+        // Wait until the download has completed and reported its result
+        while (client.IsBusy || completed == null)
         {
             if (IsCancelled())
             {
@@ -515,6 +523,12 @@ internal sealed class ManifestUpdater
 
             // Allow message pump
             Application.DoEvents();
+        }
+        client.Dispose();
+
+        if (completed.Error != null)
+        {
+            throw completed.Error;
         }
     }
 
