@@ -60,6 +60,10 @@ public sealed class DockedShortcutsForm : DockContent
     private void OnAddButtonClick(object sender, EventArgs e)
     {
         IProject activeProject = AppHost.GetInstance().GetActiveProject();
+        if (activeProject == null)
+        {
+            return;
+        }
         string entryName = this.favoritesView.GetCurrentPath();
         // Adds a separator only when it is missing, so "C:\x" and "C:\x\" both become "C:\x\" plus
         // the new shortcut name.
@@ -70,6 +74,10 @@ public sealed class DockedShortcutsForm : DockContent
 
     private void OnRemoveButtonClick(object sender, EventArgs e)
     {
+        if (AppHost.GetInstance().GetActiveProject() == null)
+        {
+            return;
+        }
         // Checked means delete mode is on, so a click then cancels it. The flip below keeps the
         // button in step with the mode.
         if (this.removeButton.Checked)

@@ -263,7 +263,13 @@ public class FileBrowserControl : UserControl
     public void ReloadCurrentFolder(bool movedUp)
     {
         List<IFileBrowserEntry> moved = GetSelectedEntries();
-        foreach (IFileBrowserEntry entry in moved)
+        List<IFileBrowserEntry> ordered = new List<IFileBrowserEntry>(moved);
+        if (!movedUp)
+        {
+            // The last one moves first, so a moved neighbour is not swapped back.
+            ordered.Reverse();
+        }
+        foreach (IFileBrowserEntry entry in ordered)
         {
             int index = entries.IndexOf(entry);
             int next = Math.Max(0, Math.Min(entries.Count - 1, index + (movedUp ? -1 : 1)));

@@ -390,9 +390,6 @@ public sealed class NewProjectForm : System.Windows.Forms.Form
                 catch (Exception)
                 {
                     MessageBox.Show(string.Format(Localization.RESOURCEMANAGER.GetString("AddProjectForm_canNotCreateProject_Msg"), this.txtPath.Text), Localization.RESOURCEMANAGER.GetString("Peltalinfullscreenmessagebox_okbuttontext_Text"));
-                    // After the message is shown, the exception is thrown again, so the caller or
-                    // the application's handler must deal with it.
-                    throw;
                 }
             }
         }
@@ -474,5 +471,6 @@ public sealed class NewProjectForm : System.Windows.Forms.Form
             // parent folder.
             this.txtPath.Text = this.GetDefaultPath();
         }
+        folderBrowseDialog.Dispose();
     }
 }

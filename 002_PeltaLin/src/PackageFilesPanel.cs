@@ -321,6 +321,10 @@ public sealed class PackageFilesPanel : DockContent
         // Initialize
         List<IFileBrowserEntry> entryList = new List<IFileBrowserEntry>();
         IProject activeProject = AppHost.GetInstance().GetActiveProject();
+        if (activeProject == null)
+        {
+            return entryList;
+        }
 
         List<string> dupedFiles = new List<string>();
 
@@ -392,7 +396,7 @@ public sealed class PackageFilesPanel : DockContent
             {
                 string filename = paths[index];
                 messageBuilder.AppendLine(filename);
-                if (index > 10)
+                if (index > 10 && index < paths.Count - 1)
                 {
                     messageBuilder.AppendLine(StringTable.Get(468042387));
                     break;
@@ -420,7 +424,7 @@ public sealed class PackageFilesPanel : DockContent
         {
             fileBrowser.ShowAllEntries();
         }
-        else
+        else if (AppHost.GetInstance().GetActiveProject() != null)
         {
             fileBrowser.ShowFolderView(AppHost.GetInstance().GetActiveProject().Files);
         }

@@ -328,7 +328,7 @@ public sealed class RegistryValueForm : System.Windows.Forms.Form
             RegistryEntry regEntry = currentTreeNode.Tag as RegistryEntry;
             if (regEntry != null)
             {
-                this.txtValueName.Text = currentTreeNode.Text;
+                this.txtValueName.Text = regEntry.RegValueName;
 
                 if (regEntry.RegValueType == RegistryValueType.REG_MULTI_SZ)
                 {

@@ -25,32 +25,44 @@ public class ProjectTreeTests
         PackageFilesPanel panel = new PackageFilesPanel();
         panel.Show();
         FileBrowserControl browser = panel.Controls.OfType<FileBrowserControl>().Single();
-        string first = SourceFile("a.exe"), second = SourceFile("b.txt");
+        string first = SourceFile("a.exe"), second = SourceFile("b.txt"), third = SourceFile("c.dll");
 
         browser.InsertSolutionFolder(null, @"\Program Files\Demo");
-        browser.AddPaths(new List<string> { first, second });
+        browser.AddPaths(new List<string> { first, second, third });
         bool refused = false;
         Ui.WithDialog(delegate { browser.AddPaths(new List<string> { first }); }, delegate(Form dialog) { refused = true; dialog.Close(); });
 
         Assert.True(refused);
-        Assert.Equal(new[] { first, second }, project.Actions.Cast<FileCopyAction>().Select(a => a.SourceFilePath));
+        Assert.Equal(new[] { first, second, third }, project.Actions.Cast<FileCopyAction>().Select(a => a.SourceFilePath));
         Assert.All(project.Actions.Cast<FileCopyAction>(), a => Assert.Equal(@"\Program Files\Demo\", a.DestinationFilePath));
 
         ListView list = Ui.Field<ListView>(browser, "entryList");
+        list.Items[0].Selected = true;
         list.Items[1].Selected = true;
+        Ui.Click(panel, "MoveDownButton_Click");
+        Assert.Equal(new[] { third, first, second }, project.Actions.Cast<FileCopyAction>().Select(a => a.SourceFilePath));
+        Assert.Equal(new[] { third, first, second }, list.Items.Cast<ListViewItem>().Select(i => ((IFileBrowserEntry)i.Tag).GetSource()));
+
+        list.SelectedItems.Clear();
+        list.Items[2].Selected = true;
         Ui.Click(panel, "MoveUpButton_Click");
-        Assert.Equal(second, ((FileCopyAction)project.Actions[0]).SourceFilePath);
+        Assert.Equal(second, ((FileCopyAction)project.Actions[1]).SourceFilePath);
         Assert.Equal(second, browser.GetSelectedEntry().GetSource());
 
         Ui.Click(panel, "RemoveButton_Click");
-        Assert.Equal(first, ((FileCopyAction)project.Actions.Single()).SourceFilePath);
+        Assert.Equal(new[] { third, first }, project.Actions.Cast<FileCopyAction>().Select(a => a.SourceFilePath));
 
         ((IProject)project).AddFile(second, @"\Windows");
-        browser.InsertSolutionShortcut(project.Actions[1] as IFileBrowserEntry);
+        browser.InsertSolutionShortcut(project.Actions[2] as IFileBrowserEntry);
         Ui.Click(panel, "ShowAllButton_Click");
-        Assert.Equal(new[] { @"\Program Files\Demo\", @"\Windows" }, list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
+        Assert.Equal(new[] { @"\Program Files\Demo\", @"\Program Files\Demo\", @"\Windows" }, list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
         Ui.Click(panel, "ShowAllButton_Click");
-        Assert.Single(list.Items);
+        Assert.Equal(2, list.Items.Count);
+
+        AppHost.GetInstance().SetActiveProject(null);
+        Ui.Click(panel, "ShowAllButton_Click");
+        Ui.Click(panel, "ShowAllButton_Click");
+        browser.AddPaths(new List<string> { second });
         panel.Close();
     }
 
@@ -73,6 +85,10 @@ public class ProjectTreeTests
         view.InsertSolutionFolder(null, @"\Windows\StartUp");
         Ui.Field<ListView>(view, "entryList").Items[0].Checked = true;
         Assert.Empty(project.ShortCuts);
+
+        AppHost.GetInstance().SetActiveProject(null);
+        Ui.Click(form, "OnAddButtonClick");
+        Ui.Click(form, "OnRemoveButtonClick");
         form.Close();
     }
 

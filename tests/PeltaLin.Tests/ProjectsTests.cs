@@ -51,6 +51,8 @@ public class ProjectsTests
         File.WriteAllText(notProject, "not a project");
 
         Assert.Null(CreateWithForm("relative.mpkgproj", false));
+        CreateWithForm("/proc/none/Device.mpkgproj", false);
+        Assert.False(File.Exists("/proc/none/Device.mpkgproj"));
         bool told = false;
         Ui.WithDialog(delegate { new ProjectEditor(notProject).Launch(); }, delegate(Form message) { told = true; message.Close(); });
 

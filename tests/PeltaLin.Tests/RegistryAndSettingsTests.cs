@@ -51,6 +51,11 @@ public class RegistryAndSettingsTests
         Assert.Equal(new[] { "42", "first" + System.Environment.NewLine + "second", "0a,ff" }, project.RegistryEntries.Select(e => e.RegValueData));
         Assert.Equal(8, number.ImageIndex);
         Assert.Equal(@"""HKLM"","""",""Value3"",0x00010002,""first"",""second""", project.RegistryEntries[1].GetRegSetupText());
+
+        ListContent.RegistryKeyNode key = (ListContent.RegistryKeyNode)tree.Tree.Nodes[0].Nodes[2].Nodes[2];
+        Ui.WithDialog(delegate { tree.NewRegistryValue(key); }, delegate(Form form) { Ui.Click(form, "BtnOK_Click"); });
+        Assert.Equal(string.Empty, project.RegistryEntries[3].RegValueName);
+        Assert.Equal("\u9000\u00e9", RegistryEntry.ConvertCommaSeparatedByteSequenceToString("00,90,e9,00", 2));
     }
 
     [Fact]

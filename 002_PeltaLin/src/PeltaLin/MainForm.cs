@@ -1269,19 +1269,23 @@ namespace PeltaLin
       SaveCurrentProject();
     }
 
-    void SaveCurrentProject()
+    bool SaveCurrentProject()
     {
       if (currentProject != null)
       {
         // The name is copied from the text box before saving, so unvalidated text is also written.
         SetProjectName();
         // An empty or blank destination path asks for a file name. If the dialog is cancelled,
-        // nothing is saved and the caller is not told.
+        // nothing is saved and false is returned.
         if (currentProject.DestinationPath.Trim().Length == 0)
         {
           if (saveDialog.ShowDialog() == DialogResult.OK)
           {
             currentProject.Save(saveDialog.FileName);
+          }
+          else
+          {
+            return false;
           }
         }
         else
@@ -1289,6 +1293,7 @@ namespace PeltaLin
           currentProject.Save(currentProject.DestinationPath);
         }
       }
+      return true;
     }
 
     void SetProjectName()
@@ -1663,7 +1668,7 @@ namespace PeltaLin
             success = false;
             break;
           case DialogResult.Yes:
-            SaveCurrentProject();
+            success = SaveCurrentProject();
             break;
         }
       }

@@ -4,6 +4,7 @@ namespace PeltaLin
     using PeltaLin.Actions;
     using System.Collections.Generic;
     using System.IO;
+    using System.Linq;
     using System.Xml;
     using System.Xml.Serialization;
 
@@ -303,7 +304,7 @@ namespace PeltaLin
         {
             // Source paths are compared ignoring case, so "A.dll" and "a.DLL" count as the same
             // file.
-            foreach (FileCopyAction copyAction in this.Actions)
+            foreach (FileCopyAction copyAction in this.Actions.OfType<FileCopyAction>())
             {
                 if (string.Compare(copyAction.SourceFilePath, newFilePath, true) == 0)
                 {
@@ -353,12 +354,18 @@ namespace PeltaLin
         }
 
         /// <summary>
-        /// Each selected file moves one slot, handled in the order of filesList. Entries that are
+        /// Each selected file moves one slot, handled in the order of filesList, or in reverse
+        /// order when moving down, so a selected neighbour is not swapped back. Entries that are
         /// not FileCopyAction are skipped.
         /// </summary>
         void IProject.MoveFiles(List<IFileBrowserEntry> filesList, FileMoveDirection direction)
         {
-            foreach (IFileBrowserEntry item in filesList)
+            List<IFileBrowserEntry> ordered = new List<IFileBrowserEntry>(filesList);
+            if (direction == FileMoveDirection.Down)
+            {
+                ordered.Reverse();
+            }
+            foreach (IFileBrowserEntry item in ordered)
             {
                 FileCopyAction copyAction = item as FileCopyAction;
 

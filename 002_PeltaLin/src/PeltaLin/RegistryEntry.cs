@@ -281,7 +281,7 @@ namespace PeltaLin
                     if (singleCharacterSequenceByteLength > 1)
                         bytes[1] = byteSequence[i + 1];
 
-                    retVal.Append(Char.ConvertFromUtf32(BitConverter.ToInt16(bytes, 0)));
+                    retVal.Append(BitConverter.ToChar(bytes, 0));
                 }
             }
 
