@@ -4,7 +4,7 @@
 set -e
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
-OUT=003_PeltaLinStarter/bin/Debug/net48
+OUT=PeltaLinStarter/bin/Debug/net48
 dotnet build PeltaLin.sln -nologo -v:q
 if [ -f stubs/appservice/bin/Debug/net48/appservice.exe ]; then
   mono stubs/appservice/bin/Debug/net48/appservice.exe 8731 "${PELTALIN_UPDATES:-stubs/appservice/updates}" &
