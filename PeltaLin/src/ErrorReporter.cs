@@ -26,7 +26,7 @@ internal static class ErrorReporter
         }
     }
 
-    public static void lf(Exception ex, bool report)
+    public static void Report(Exception ex, bool report)
     {
         Report(ex, report, null);
     }
@@ -49,7 +49,7 @@ internal static class ErrorReporter
     {
         try
         {
-            return ServiceClientFactory.all().ReportError(string.Empty, ActivationLicenseProvider.GetMachineFingerprint(), ex.ToString());
+            return ServiceClientFactory.Create().ReportError(string.Empty, ActivationLicenseProvider.GetMachineFingerprint(), ex.ToString());
         }
         catch (Exception sendError)
         {

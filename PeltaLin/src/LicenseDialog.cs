@@ -61,7 +61,7 @@ public sealed class LicenseDialog : Form
         {
             string request = string.Format("<ActivationRequest><MachineId>{0}</MachineId><Code>{1}</Code></ActivationRequest>",
                 ActivationLicenseProvider.GetMachineFingerprint(), System.Security.SecurityElement.Escape(code.Trim()));
-            string licence = ServiceClientFactory.all().ActivateInstallation(request, string.Empty);
+            string licence = ServiceClientFactory.Create().ActivateInstallation(request, string.Empty);
             if (string.IsNullOrEmpty(licence) || !new ActivationLicenseProvider().SaveLicense(new ActivationLicense(licence), true))
             {
                 return "The activation was refused.";

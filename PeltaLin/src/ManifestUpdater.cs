@@ -36,7 +36,7 @@ internal sealed class ManifestUpdater
     public ManifestUpdater()
     {
         // checkForUpdates
-        ApplicationService client = ServiceClientFactory.all();
+        ApplicationService client = ServiceClientFactory.Create();
         var result = client.GetUpdateManifest(string.Empty, string.Empty, string.Empty);
 
         try
@@ -364,7 +364,7 @@ internal sealed class ManifestUpdater
                                 }
                                 catch (Exception ex)
                                 {
-                                    ErrorReporter.lf(ex, true);
+                                    ErrorReporter.Report(ex, true);
                                     updated = false;
 
                                     // Process back list
@@ -407,7 +407,7 @@ internal sealed class ManifestUpdater
                                 catch (Exception ex)
                                 {
                                     // Failed to download or overwrite the file(s), prepare to rollback
-                                    ErrorReporter.lf(ex, true);
+                                    ErrorReporter.Report(ex, true);
                                     updated = false;
 
                                     // Update a back list
@@ -452,7 +452,7 @@ internal sealed class ManifestUpdater
                             catch (Exception ex)
                             {
                                 // Failed to execute the file
-                                ErrorReporter.lf(ex, true);
+                                ErrorReporter.Report(ex, true);
                                 updated = false;
 
                                 // Update files

@@ -7,7 +7,7 @@ internal static class ServiceClientFactory
     /// <summary>
     /// The application service client, going through the proxy of the options.
     /// </summary>
-    public static ApplicationService all()
+    public static ApplicationService Create()
     {
         ApplicationService client = new ApplicationService();
         ApplicationSettings settings = new ApplicationSettings();

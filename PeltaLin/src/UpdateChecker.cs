@@ -11,7 +11,7 @@ internal sealed class UpdateChecker
 
         try
         {
-            PeltaLin.ServiceClients.ApplicationServiceClient.ApplicationService client = ServiceClientFactory.all();
+            PeltaLin.ServiceClients.ApplicationServiceClient.ApplicationService client = ServiceClientFactory.Create();
             availablever = client.GetUpdateVersion();
             
             if (!string.IsNullOrEmpty(availablever))
@@ -35,7 +35,7 @@ internal sealed class UpdateChecker
         { }
         catch (Exception ex)
         {
-            ErrorReporter.lf(ex, true);
+            ErrorReporter.Report(ex, true);
         }
 
         return result;
