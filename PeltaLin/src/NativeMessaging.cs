@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 internal sealed class NativeMessaging
 {
-	public static IntPtr focusMessageId = (IntPtr) 7;
+	public static IntPtr SB_BOTTOM = (IntPtr) 7;
 
     public NativeMessaging()
     {}

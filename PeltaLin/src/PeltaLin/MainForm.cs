@@ -35,13 +35,13 @@ namespace PeltaLin
     private ToolStripButton newToolStripButton;
     private ToolStripButton openToolStripButton;
     private ToolStripButton buildToolStripButton;
-    private ToolStripStatusLabel destinationFolderTextBox;
+    private ToolStripStatusLabel destinationPathStatusLabel;
     private ToolStripProgressBar projectViewProgressBar;
     private ToolStripLabel projectNameLabel;
     private ToolStripTextBox projectNameTextBox;
     private ToolStripSeparator toolStripSeparator2;
     private ToolStripSeparator fileMenuSeparator1;
-    private ToolStripMenuItem createDocumentMenuItem;
+    private ToolStripMenuItem recentProjectsMenuItem;
     private ToolStripSeparator fileMenuSeparator2;
     private ImageList imageList;
     private ToolStripMenuItem toolsMenuItem;
@@ -134,7 +134,7 @@ namespace PeltaLin
       // The machine fingerprint is added to the label text. The designer gives the label a 1x1
       // size and transparent text, so the value is held there rather than shown.
       this.trialLabel.Text += ActivationLicenseProvider.GetMachineFingerprint();
-      CreateDocumentTypesMenu();
+      CreateRecentProjectsMenu();
 		}
 
     protected override void Dispose( bool disposing )
@@ -163,7 +163,7 @@ namespace PeltaLin
       this.openMenuItem = new ToolStripMenuItem();
       this.saveMenuItem = new ToolStripMenuItem();
       this.fileMenuSeparator1 = new ToolStripSeparator();
-      this.createDocumentMenuItem = new ToolStripMenuItem();
+      this.recentProjectsMenuItem = new ToolStripMenuItem();
       this.fileMenuSeparator2 = new ToolStripSeparator();
       this.exitMenuItem = new ToolStripMenuItem();
       this.toolsMenuItem = new ToolStripMenuItem();
@@ -209,7 +209,7 @@ namespace PeltaLin
       this.logTimeColumn = new DataGridViewTextBoxColumn();
       this.browseSourceFilesButton = new Button();
       this.statusStrip = new StatusStrip();
-      this.destinationFolderTextBox = new ToolStripStatusLabel();
+      this.destinationPathStatusLabel = new ToolStripStatusLabel();
       this.secondaryStatusLabel = new ToolStripStatusLabel();
       this.projectViewProgressBar = new ToolStripProgressBar();
       this.mainToolStrip = new ToolStrip();
@@ -263,7 +263,7 @@ namespace PeltaLin
         this.openMenuItem,
         this.saveMenuItem,
         this.fileMenuSeparator1,
-        this.createDocumentMenuItem,
+        this.recentProjectsMenuItem,
         this.fileMenuSeparator2,
         this.exitMenuItem});
       this.fileMenuItem.Name = StringTable.Get(468035884);
@@ -300,11 +300,11 @@ namespace PeltaLin
       this.fileMenuSeparator1.Name = StringTable.Get(468039257);
       this.fileMenuSeparator1.Size = new Size(152, 6);
       // 
-      // createDocumentMenuItem
+      // recentProjectsMenuItem
       // 
-      this.createDocumentMenuItem.Name = StringTable.Get(468039283);
-      this.createDocumentMenuItem.Size = new Size(155, 22);
-      this.createDocumentMenuItem.Text = StringTable.Get(468039321);
+      this.recentProjectsMenuItem.Name = StringTable.Get(468039283);
+      this.recentProjectsMenuItem.Size = new Size(155, 22);
+      this.recentProjectsMenuItem.Text = StringTable.Get(468039321);
       // 
       // fileMenuSeparator2
       // 
@@ -363,7 +363,7 @@ namespace PeltaLin
       this.licenseMenuItem.Name = StringTable.Get(468039601);
       this.licenseMenuItem.Size = new Size(180, 22);
       this.licenseMenuItem.Text = StringTable.Get(468039633);
-      this.licenseMenuItem.Click += new EventHandler(this.BooberLinkLClick);
+      this.licenseMenuItem.Click += new EventHandler(this.LicenseLinkClick);
       // 
       // updateMenuItem
       // 
@@ -540,7 +540,7 @@ namespace PeltaLin
       this.sourceFilesDataGridView.RowsAdded += new DataGridViewRowsAddedEventHandler(this.SourceFilesRowsAdded);
       this.sourceFilesDataGridView.DragEnter += new DragEventHandler(this.SourceFilesDragEnter);
       this.sourceFilesDataGridView.RowsRemoved += new DataGridViewRowsRemovedEventHandler(this.SourceFilesRowsRemoved);
-      this.sourceFilesDataGridView.SelectionChanged += new EventHandler(this.ProjectViewLinkLClick);
+      this.sourceFilesDataGridView.SelectionChanged += new EventHandler(this.SourceFilesSelectionChanged);
       this.sourceFilesDataGridView.DragDrop += new DragEventHandler(this.SourceFilesDragDrop);
       // 
       // fileColumn
@@ -583,7 +583,7 @@ namespace PeltaLin
       this.doneButton.Text = StringTable.Get(468038438);
       this.doneButton.TextAlign = ContentAlignment.MiddleRight;
       this.doneButton.UseVisualStyleBackColor = true;
-      this.doneButton.Click += new EventHandler(this.DoneLeftLinkClick);
+      this.doneButton.Click += new EventHandler(this.DoneLinkClick);
       // 
       // imageList
       // 
@@ -637,7 +637,7 @@ namespace PeltaLin
       this.editButton.Text = StringTable.Get(468037878);
       this.editButton.TextAlign = ContentAlignment.MiddleRight;
       this.editButton.UseVisualStyleBackColor = true;
-      this.editButton.Click += new EventHandler(this.EditLinkLClick);
+      this.editButton.Click += new EventHandler(this.EditLinkClick);
       // 
       // referencesButton
       // 
@@ -652,7 +652,7 @@ namespace PeltaLin
       this.referencesButton.Text = StringTable.Get(468037914);
       this.referencesButton.TextAlign = ContentAlignment.MiddleRight;
       this.referencesButton.UseVisualStyleBackColor = true;
-      this.referencesButton.Click += new EventHandler(this.JumpToSkinViewerTab);
+      this.referencesButton.Click += new EventHandler(this.ReferencesLinkClick);
       // 
       // buildButton
       // 
@@ -666,7 +666,7 @@ namespace PeltaLin
       this.buildButton.TabIndex = 3;
       this.buildButton.Text = StringTable.Get(468037951);
       this.buildButton.UseVisualStyleBackColor = true;
-      this.buildButton.Click += new EventHandler(this.ViewLinkStripClick);
+      this.buildButton.Click += new EventHandler(this.BuildButtonClick);
       // 
       // deleteButton
       // 
@@ -682,7 +682,7 @@ namespace PeltaLin
       this.deleteButton.Text = StringTable.Get(468026043);
       this.deleteButton.TextAlign = ContentAlignment.MiddleRight;
       this.deleteButton.UseVisualStyleBackColor = true;
-      this.deleteButton.Click += new EventHandler(this.pvContextDeleteClick);
+      this.deleteButton.Click += new EventHandler(this.DeleteLinkClick);
       // 
       // addButton
       // 
@@ -697,7 +697,7 @@ namespace PeltaLin
       this.addButton.Text = StringTable.Get(468037984);
       this.addButton.TextAlign = ContentAlignment.MiddleRight;
       this.addButton.UseVisualStyleBackColor = true;
-      this.addButton.Click += new EventHandler(this.ProjectView_Load);
+      this.addButton.Click += new EventHandler(this.AddLinkClick);
       // 
       // referencesTabPage
       // 
@@ -859,7 +859,7 @@ namespace PeltaLin
       // statusStrip
       // 
       this.statusStrip.Items.AddRange(new ToolStripItem[] {
-        this.destinationFolderTextBox,
+        this.destinationPathStatusLabel,
         this.secondaryStatusLabel,
         this.projectViewProgressBar});
       this.statusStrip.Location = new Point(0, 668);
@@ -868,13 +868,13 @@ namespace PeltaLin
       this.statusStrip.TabIndex = 0;
       this.statusStrip.Text = StringTable.Get(468041717);
       // 
-      // destinationFolderTextBox
+      // destinationPathStatusLabel
       // 
-      this.destinationFolderTextBox.Name = StringTable.Get(468040712);
-      this.destinationFolderTextBox.Size = new Size(738, 17);
-      this.destinationFolderTextBox.Spring = true;
-      this.destinationFolderTextBox.Text = StringTable.Get(468040743);
-      this.destinationFolderTextBox.TextAlign = ContentAlignment.MiddleLeft;
+      this.destinationPathStatusLabel.Name = StringTable.Get(468040712);
+      this.destinationPathStatusLabel.Size = new Size(738, 17);
+      this.destinationPathStatusLabel.Spring = true;
+      this.destinationPathStatusLabel.Text = StringTable.Get(468040743);
+      this.destinationPathStatusLabel.TextAlign = ContentAlignment.MiddleLeft;
       // 
       // secondaryStatusLabel
       // 
@@ -917,7 +917,7 @@ namespace PeltaLin
       this.newToolStripButton.Name = StringTable.Get(468040879);
       this.newToolStripButton.Size = new Size(23, 32);
       this.newToolStripButton.Text = StringTable.Get(468040904);
-      this.newToolStripButton.Click += new EventHandler(this.NewLinkLClick);
+      this.newToolStripButton.Click += new EventHandler(this.NewLinkClick);
       // 
       // openToolStripButton
       // 
@@ -937,7 +937,7 @@ namespace PeltaLin
       this.saveToolStripButton.Name = StringTable.Get(468041015);
       this.saveToolStripButton.Size = new Size(23, 32);
       this.saveToolStripButton.Text = StringTable.Get(468041041);
-      this.saveToolStripButton.Click += new EventHandler(this.SaveProjectLinkNClick);
+      this.saveToolStripButton.Click += new EventHandler(this.SaveProjectLinkClick);
       // 
       // toolStripSeparator1
       // 
@@ -1065,30 +1065,30 @@ namespace PeltaLin
     /// the others down. The count is captured first, since the collection shrinks during the loop.
     /// Each click handler is unhooked and the item disposed, so nothing points back at the form.
     /// </summary>
-    void CreateDocumentTypesMenu()
+    void CreateRecentProjectsMenu()
     {
-      int maxIndex = createDocumentMenuItem.DropDownItems.Count;
+      int maxIndex = recentProjectsMenuItem.DropDownItems.Count;
       ToolStripItem item = null;
       for (int i = 0; i < maxIndex; i++)
       {
-        item = createDocumentMenuItem.DropDownItems[0];
-        createDocumentMenuItem.DropDownItems.Remove(item);
-        item.Click -= NewFileClick;
+        item = recentProjectsMenuItem.DropDownItems[0];
+        recentProjectsMenuItem.DropDownItems.Remove(item);
+        item.Click -= RecentProjectClick;
         item.Dispose();
       }
       // Each entry from RecentFiles must have at least two elements; element 1 becomes the menu
       // text. The menu is disabled when the list is empty.
       foreach (string[] val in RecentFiles.GetAll())
       {
-        ToolStripMenuItem documentTypeMenuItem = new ToolStripMenuItem();
-        documentTypeMenuItem.Text = val[1];
-        this.createDocumentMenuItem.DropDownItems.Add(documentTypeMenuItem);
-        documentTypeMenuItem.Click += this.NewFileClick;
+        ToolStripMenuItem recentProjectMenuItem = new ToolStripMenuItem();
+        recentProjectMenuItem.Text = val[1];
+        this.recentProjectsMenuItem.DropDownItems.Add(recentProjectMenuItem);
+        recentProjectMenuItem.Click += this.RecentProjectClick;
       }
-      createDocumentMenuItem.Enabled = (createDocumentMenuItem.DropDownItems.Count > 0);
+      recentProjectsMenuItem.Enabled = (recentProjectsMenuItem.DropDownItems.Count > 0);
     }
 
-    void NewFileClick(object sender, EventArgs e)
+    void RecentProjectClick(object sender, EventArgs e)
     {
       ToolStripMenuItem mi = sender as ToolStripMenuItem;
       if (mi != null)
@@ -1159,7 +1159,7 @@ namespace PeltaLin
         ((ListContent)sideProjectViewContent).SwitchToMainView();
         RefreshForm(currentProject);
         RecentFiles.Add(currentProject);
-				CreateDocumentTypesMenu();
+				CreateRecentProjectsMenu();
       }
     }
 
@@ -1246,21 +1246,21 @@ namespace PeltaLin
     {
       // The title uses the base title stored in Tag by MainForm_Load.
       this.Text = this.Tag.ToString() + " - " + project.Name;
-      destinationFolderTextBox.Text = project.DestinationPath;
+      destinationPathStatusLabel.Text = project.DestinationPath;
       projectNameTextBox.Enabled = true;
       projectNameTextBox.Text = project.Name;
       UpdateMenuItems(project);
     }
 
-    void ProjectView_Load(object sender, EventArgs e)
+    void AddLinkClick(object sender, EventArgs e)
     {
     }
 
     /// <summary>
     /// Manage a set of files as a result of an event
     /// </summary>
-    /// <param name="itms"></param>
-    void ManageFileSet(String[] itms)
+    /// <param name="files"></param>
+    void ManageFileSet(String[] files)
     {
     }
 
@@ -1309,7 +1309,7 @@ namespace PeltaLin
       Pages.Get<ProjectEditor>().Launch();
     }
     
-    void ProjectViewLinkLClick(object sender, EventArgs e)
+    void SourceFilesSelectionChanged(object sender, EventArgs e)
     {
       ProcessToolStripClick();
     }
@@ -1318,16 +1318,16 @@ namespace PeltaLin
     {
     }
 
-    void pvContextDeleteClick(object sender, EventArgs e)
+    void DeleteLinkClick(object sender, EventArgs e)
     {
     }
 
-	void JumpToSkinViewerTab(object sender, EventArgs e)
+	void ReferencesLinkClick(object sender, EventArgs e)
 	{
     mainTabControl.SelectedTab = referencesTabPage;
 	}
 
-    void ViewLinkStripClick(object sender, EventArgs e)
+    void BuildButtonClick(object sender, EventArgs e)
     {
     }
 
@@ -1366,22 +1366,20 @@ namespace PeltaLin
         d, new object[] { this.projectViewProgressBar, value });
     }
 
-    delegate void ProgressUpdateDelegate(object  Clt, object o);
+    delegate void ProgressUpdateDelegate(object progressBar, object value);
 
-    void UpdateProgressBar(object  Clt, object o)
+    void UpdateProgressBar(object progressBar, object value)
     {
-      ToolStripProgressBar tsb;
-      int v;
-      tsb = (ToolStripProgressBar)Clt;
-      v =(int)o ;
+      ToolStripProgressBar bar = (ToolStripProgressBar)progressBar;
+      int progress = (int)value;
       // Values above Maximum are clamped. Values below Minimum are not clamped, and the Value
       // setter throws ArgumentOutOfRangeException for them.
-      if (v > tsb.Maximum)
+      if (progress > bar.Maximum)
       {
-        v = tsb.Maximum;
+        progress = bar.Maximum;
       }
-      tsb.Value = v;
-      tsb.ProgressBar.Refresh();
+      bar.Value = progress;
+      bar.ProgressBar.Refresh();
     }
 
 	/// <summary>
@@ -1389,11 +1387,11 @@ namespace PeltaLin
 	/// </summary>
 	/// <param name="sender"></param>
 	/// <param name="e"></param>
-    void EditLinkLClick(object sender, EventArgs e)
+    void EditLinkClick(object sender, EventArgs e)
     {
     }
 
-	void DoneLeftLinkClick(object sender, EventArgs e)
+	void DoneLinkClick(object sender, EventArgs e)
 	{
 	}
 
@@ -1473,7 +1471,7 @@ namespace PeltaLin
 					}
 					try
 					{
-						NativeMessaging.SendMessage(dataGridView.Handle, WM_VSCROLL, NativeMessaging.focusMessageId, 
+						NativeMessaging.SendMessage(dataGridView.Handle, WM_VSCROLL, NativeMessaging.SB_BOTTOM, 
 							          dataGridView.Controls[j].Handle);
 					}
 					catch
@@ -1629,12 +1627,12 @@ namespace PeltaLin
       return enabled;
     }
 
-    void NewLinkLClick(object sender, EventArgs e)
+    void NewLinkClick(object sender, EventArgs e)
     {
       Pages.Get<ManualPage>().Launch();
     }
 
-    void SaveProjectLinkNClick(object sender, EventArgs e)
+    void SaveProjectLinkClick(object sender, EventArgs e)
     {
       SaveCurrentProject();     
     }
@@ -1713,7 +1711,7 @@ namespace PeltaLin
       }
     }
 
-    void BooberLinkLClick(object sender, EventArgs e)
+    void LicenseLinkClick(object sender, EventArgs e)
     {
       ProceedWithNewProduct();
     }
