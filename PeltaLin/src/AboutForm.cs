@@ -10,7 +10,7 @@ public sealed class AboutForm : Form
 	private System.Windows.Forms.PictureBox logo;
 	private System.Windows.Forms.Panel splitterPanel;
     private System.Windows.Forms.Panel lowerPanel;
-    private System.Windows.Forms.Button jvButton;
+    private System.Windows.Forms.Button disclaimerButton;
     private System.Windows.Forms.Button okButton;
 	private System.Windows.Forms.Label lbl_Title;
 	private System.Windows.Forms.Label lbl_Desc;
@@ -32,8 +32,7 @@ public sealed class AboutForm : Form
         // masked off before comparing the command.
         if(m.Msg == 0x112)
         {
-            IntPtr tmp = m.WParam;
-            int i = tmp.ToInt32() & 0xFFF0;
+            int i = m.WParam.ToInt32() & 0xFFF0;
 
             // 0xF020 is SC_MINIMIZE and is compared without the mask. 0xF010 is SC_MOVE and is
             // compared after masking, which also catches a move started by dragging the title bar.
@@ -53,7 +52,7 @@ public sealed class AboutForm : Form
     /// </summary>
     /// <param name="sender">The button sending this request</param>
     /// <param name="e">Arguments passed to this event</param>
-    private void ErrorDialog_FormClosing(object sender, FormClosingEventArgs e)
+    private void AboutForm_FormClosing(object sender, FormClosingEventArgs e)
     {
         e.Cancel=false;
     }
@@ -63,7 +62,7 @@ public sealed class AboutForm : Form
     /// </summary>
     /// <param name="sender">The form sending this request</param>
     /// <param name="e">Arguments passed to this event</param>
-    private void ErrorDialog_MouseDown(object sender, MouseEventArgs e)
+    private void AboutForm_MouseDown(object sender, MouseEventArgs e)
     {
     }
 
@@ -72,7 +71,7 @@ public sealed class AboutForm : Form
     /// </summary>
     /// <param name="sender">The form sending this request</param>
     /// <param name="e">Arguments passed to this event</param>
-    private void ErrorDialog_ResizeBegin(object sender, EventArgs e)
+    private void AboutForm_ResizeBegin(object sender, EventArgs e)
     {
 
     }
@@ -82,7 +81,7 @@ public sealed class AboutForm : Form
     /// </summary>
     /// <param name="sender">The form sending this request</param>
     /// <param name="e">Arguments passed to this event</param>
-    private void ErrorDialog_Resize(object sender, EventArgs e)
+    private void AboutForm_Resize(object sender, EventArgs e)
     {
     }
 
@@ -122,7 +121,7 @@ public sealed class AboutForm : Form
     {
         System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(AboutForm));
         this.lowerPanel = new System.Windows.Forms.Panel();
-        this.jvButton = new System.Windows.Forms.Button();
+        this.disclaimerButton = new System.Windows.Forms.Button();
         this.okButton = new System.Windows.Forms.Button();
         this.splitterPanel = new System.Windows.Forms.Panel();
         this.logo = new System.Windows.Forms.PictureBox();
@@ -135,21 +134,21 @@ public sealed class AboutForm : Form
         // lowerPanel
         // 
         this.lowerPanel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(224)))), ((int)(((byte)(224)))));
-        this.lowerPanel.Controls.Add(this.jvButton);
+        this.lowerPanel.Controls.Add(this.disclaimerButton);
         this.lowerPanel.Controls.Add(this.okButton);
         this.lowerPanel.Location = new System.Drawing.Point(0, 314);
         this.lowerPanel.Name = "lowerPanel";
         this.lowerPanel.Size = new System.Drawing.Size(497, 48);
         this.lowerPanel.TabIndex = 1;
         // 
-        // jvButton
+        // disclaimerButton
         // 
-        this.jvButton.Location = new System.Drawing.Point(398, 11);
-        this.jvButton.Name = "jvButton";
-        this.jvButton.Size = new System.Drawing.Size(74, 22);
-        this.jvButton.TabIndex = 1;
-        this.jvButton.Text = "Disclaimer";
-        this.jvButton.UseVisualStyleBackColor = true;
+        this.disclaimerButton.Location = new System.Drawing.Point(398, 11);
+        this.disclaimerButton.Name = "disclaimerButton";
+        this.disclaimerButton.Size = new System.Drawing.Size(74, 22);
+        this.disclaimerButton.TabIndex = 1;
+        this.disclaimerButton.Text = "Disclaimer";
+        this.disclaimerButton.UseVisualStyleBackColor = true;
         // 
         // okButton
         // 
@@ -212,10 +211,10 @@ public sealed class AboutForm : Form
         this.MaximizeBox = false;
         this.Name = "AboutDialog";
         this.Text = "About PeltaLin";
-        this.ResizeBegin += new System.EventHandler(this.ErrorDialog_ResizeBegin);
-        this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.ErrorDialog_MouseDown);
-        this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.ErrorDialog_FormClosing);
-        this.Resize += new System.EventHandler(this.ErrorDialog_Resize);
+        this.ResizeBegin += new System.EventHandler(this.AboutForm_ResizeBegin);
+        this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.AboutForm_MouseDown);
+        this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.AboutForm_FormClosing);
+        this.Resize += new System.EventHandler(this.AboutForm_Resize);
         this.lowerPanel.ResumeLayout(false);
         ((System.ComponentModel.ISupportInitialize)(this.logo)).EndInit();
         this.ResumeLayout(false);
