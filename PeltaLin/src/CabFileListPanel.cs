@@ -98,7 +98,7 @@ public sealed class CabFileListPanel : DockContent
     /// <summary>Loads any CAB files associated with the project that is currently open.</summary>
     /// <param name="sender">The form sending this request</param>
     /// <param name="e">Arguments passed to this event</param>
-	private void AdditionalCabFilesDialog_Load(object sender, System.EventArgs e)
+	private void CabFileListPanel_Load(object sender, System.EventArgs e)
 	{
 		// The load order matches the project list, and this is what lets removal work by index.
 		// Each time the form loads, the items are added again to whatever is already in the list
@@ -180,7 +180,7 @@ public sealed class CabFileListPanel : DockContent
         this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
         this.Name = "AdditionalCabFilesDialog";
         this.Text = "Configure Additional CAB files";
-        this.Load += new System.EventHandler(this.AdditionalCabFilesDialog_Load);
+        this.Load += new System.EventHandler(this.CabFileListPanel_Load);
         this.ResumeLayout(false);
         this.PerformLayout();
 

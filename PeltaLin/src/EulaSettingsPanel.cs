@@ -17,12 +17,12 @@ public sealed class EulaSettingsPanel : DockContent
     private System.Windows.Forms.TextBox txtDomainOwner;
     private System.Windows.Forms.TextBox txtEulaTextFilePath;
     private System.Windows.Forms.CheckBox chkUniqueDomainOwner;
-    private System.Windows.Forms.CheckBox chkUninstallDatabase;
-    private System.Windows.Forms.CheckBox chkDecompressFirstStep;
-    private System.Windows.Forms.CheckBox chkRestoreLanguageOnServer;
-    private System.Windows.Forms.CheckBox chkShowEulaText;
+    private System.Windows.Forms.CheckBox chkCreateLog;
+    private System.Windows.Forms.CheckBox chkShowFullScreen;
+    private System.Windows.Forms.CheckBox chkSoftResetAfterInstallation;
+    private System.Windows.Forms.CheckBox chkWaitForUserTap;
     private System.Windows.Forms.LinkLabel lnkReviewEula;
-    private System.Windows.Forms.CheckBox cboEULAShow;
+    private System.Windows.Forms.CheckBox chkShowEula;
     private System.Windows.Forms.ErrorProvider errorProvider1;
     private System.Windows.Forms.Label lblFontUnit;
     private System.Windows.Forms.Label lblFontSize;
@@ -47,34 +47,34 @@ public sealed class EulaSettingsPanel : DockContent
     /// </summary>
     /// <param name="sender">The form sending this request</param>
     /// <param name="e">Arguments passed to this event</param>
-    private void bindingSource_CurrentChanged(object sender, EventArgs e)
+    private void EulaSettingsPanel_Load(object sender, EventArgs e)
     {
         // Each control is reset, unbound and bound again. This handler can run more than once, and
         // adding a second binding for the same property would throw. The reset keeps a stale value
         // from showing if the new binding does not push one.
-        this.chkRestoreLanguageOnServer.Checked = false;
-        this.chkRestoreLanguageOnServer.DataBindings.Clear();
-        this.chkRestoreLanguageOnServer.DataBindings.Add("Checked", this.project.Options, "SoftResetAfterInstallation");
+        this.chkSoftResetAfterInstallation.Checked = false;
+        this.chkSoftResetAfterInstallation.DataBindings.Clear();
+        this.chkSoftResetAfterInstallation.DataBindings.Add("Checked", this.project.Options, "SoftResetAfterInstallation");
 
-        this.chkShowEulaText.Checked = false;
-        this.chkShowEulaText.DataBindings.Clear();
-        this.chkShowEulaText.DataBindings.Add("Checked", this.project.Options, "WaitForUserTap");
+        this.chkWaitForUserTap.Checked = false;
+        this.chkWaitForUserTap.DataBindings.Clear();
+        this.chkWaitForUserTap.DataBindings.Add("Checked", this.project.Options, "WaitForUserTap");
 
         this.chkUniqueDomainOwner.Checked = false;
         this.chkUniqueDomainOwner.DataBindings.Clear();
         this.chkUniqueDomainOwner.DataBindings.Add("Checked", this.project.Options, "LaunchAfterInstallation");
 
-        this.chkDecompressFirstStep.Checked = false;
-        this.chkDecompressFirstStep.DataBindings.Clear();
-        this.chkDecompressFirstStep.DataBindings.Add("Checked", this.project.Options, "ShowFullScreen");
+        this.chkShowFullScreen.Checked = false;
+        this.chkShowFullScreen.DataBindings.Clear();
+        this.chkShowFullScreen.DataBindings.Add("Checked", this.project.Options, "ShowFullScreen");
 
-        this.cboEULAShow.Checked = false;
-        this.cboEULAShow.DataBindings.Clear();
-        this.cboEULAShow.DataBindings.Add("Checked", this.project.Options, "ShowEula");
+        this.chkShowEula.Checked = false;
+        this.chkShowEula.DataBindings.Clear();
+        this.chkShowEula.DataBindings.Add("Checked", this.project.Options, "ShowEula");
 
-        this.chkUninstallDatabase.Checked = false;
-        this.chkUninstallDatabase.DataBindings.Clear();
-        this.chkUninstallDatabase.DataBindings.Add("Checked", this.project.Options, "CreateLog");
+        this.chkCreateLog.Checked = false;
+        this.chkCreateLog.DataBindings.Clear();
+        this.chkCreateLog.DataBindings.Add("Checked", this.project.Options, "CreateLog");
 
         this.txtEulaTextFilePath.Text = string.Empty;
         this.txtEulaTextFilePath.DataBindings.Clear();
@@ -189,7 +189,7 @@ public sealed class EulaSettingsPanel : DockContent
     /// <summary>Displays the EULA file with its default application.</summary>
     /// <param name="sender">The linklabel sending this request</param>
     /// <param name="e">Arguments passed to this event</param>
-    private void cboEULAShow_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+    private void lnkReviewEula_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
     {
         if (this.project != null &&
             this.project.Options != null)
@@ -229,7 +229,7 @@ public sealed class EulaSettingsPanel : DockContent
         this.project.Options.EulaTextFontSize = (int) this.numEulaTextFontSize.Value;
     }
 
-    private void cboEULAShow_CheckedChanged(object sender, EventArgs e)
+    private void chkShowEula_CheckedChanged(object sender, EventArgs e)
     {
         // The path box, browse button and font size follow this checkbox. Keep the three controls
         // in SetOptions in step.
@@ -244,9 +244,9 @@ public sealed class EulaSettingsPanel : DockContent
     {
         // This also runs from the constructor, before the Load binding sets the checkbox, so the
         // controls start disabled until the bound value arrives.
-        this.txtEulaTextFilePath.Enabled = this.cboEULAShow.Checked;
-        this.cmdBrowseEula.Enabled = this.cboEULAShow.Checked;
-        this.numEulaTextFontSize.Enabled = this.cboEULAShow.Checked;
+        this.txtEulaTextFilePath.Enabled = this.chkShowEula.Checked;
+        this.cmdBrowseEula.Enabled = this.chkShowEula.Checked;
+        this.numEulaTextFontSize.Enabled = this.chkShowEula.Checked;
     }
     #endregion
 
@@ -284,12 +284,12 @@ public sealed class EulaSettingsPanel : DockContent
         this.txtDomainOwner = new System.Windows.Forms.TextBox();
         this.txtEulaTextFilePath = new System.Windows.Forms.TextBox();
         this.chkUniqueDomainOwner = new System.Windows.Forms.CheckBox();
-        this.chkUninstallDatabase = new System.Windows.Forms.CheckBox();
-        this.chkDecompressFirstStep = new System.Windows.Forms.CheckBox();
-        this.chkRestoreLanguageOnServer = new System.Windows.Forms.CheckBox();
-        this.chkShowEulaText = new System.Windows.Forms.CheckBox();
+        this.chkCreateLog = new System.Windows.Forms.CheckBox();
+        this.chkShowFullScreen = new System.Windows.Forms.CheckBox();
+        this.chkSoftResetAfterInstallation = new System.Windows.Forms.CheckBox();
+        this.chkWaitForUserTap = new System.Windows.Forms.CheckBox();
         this.lnkReviewEula = new System.Windows.Forms.LinkLabel();
-        this.cboEULAShow = new System.Windows.Forms.CheckBox();
+        this.chkShowEula = new System.Windows.Forms.CheckBox();
         this.errorProvider1 = new System.Windows.Forms.ErrorProvider(this.components);
         this.grpOptions.SuspendLayout();
         ((System.ComponentModel.ISupportInitialize)(this.numEulaTextFontSize)).BeginInit();
@@ -309,12 +309,12 @@ public sealed class EulaSettingsPanel : DockContent
         this.grpOptions.Controls.Add(this.txtDomainOwner);
         this.grpOptions.Controls.Add(this.txtEulaTextFilePath);
         this.grpOptions.Controls.Add(this.chkUniqueDomainOwner);
-        this.grpOptions.Controls.Add(this.chkUninstallDatabase);
-        this.grpOptions.Controls.Add(this.chkDecompressFirstStep);
-        this.grpOptions.Controls.Add(this.chkRestoreLanguageOnServer);
-        this.grpOptions.Controls.Add(this.chkShowEulaText);
+        this.grpOptions.Controls.Add(this.chkCreateLog);
+        this.grpOptions.Controls.Add(this.chkShowFullScreen);
+        this.grpOptions.Controls.Add(this.chkSoftResetAfterInstallation);
+        this.grpOptions.Controls.Add(this.chkWaitForUserTap);
         this.grpOptions.Controls.Add(this.lnkReviewEula);
-        this.grpOptions.Controls.Add(this.cboEULAShow);
+        this.grpOptions.Controls.Add(this.chkShowEula);
         this.grpOptions.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
         this.grpOptions.Location = new System.Drawing.Point(13, 13);
         this.grpOptions.MinimumSize = new System.Drawing.Size(500, 90);
@@ -409,47 +409,47 @@ public sealed class EulaSettingsPanel : DockContent
         this.chkUniqueDomainOwner.UseVisualStyleBackColor = true;
         this.chkUniqueDomainOwner.Visible = false;
         // 
-        // chkUninstallDatabase
+        // chkCreateLog
         // 
-        this.chkUninstallDatabase.AutoSize = true;
-        this.chkUninstallDatabase.Enabled = false;
-        this.chkUninstallDatabase.Location = new System.Drawing.Point(7, 207);
-        this.chkUninstallDatabase.Name = StringTable.Get(468027644);
-        this.chkUninstallDatabase.Size = new System.Drawing.Size(303, 17);
-        this.chkUninstallDatabase.TabIndex = 0;
-        this.chkUninstallDatabase.Text = StringTable.Get(468027680);
-        this.chkUninstallDatabase.UseVisualStyleBackColor = true;
-        this.chkUninstallDatabase.Visible = false;
+        this.chkCreateLog.AutoSize = true;
+        this.chkCreateLog.Enabled = false;
+        this.chkCreateLog.Location = new System.Drawing.Point(7, 207);
+        this.chkCreateLog.Name = StringTable.Get(468027644);
+        this.chkCreateLog.Size = new System.Drawing.Size(303, 17);
+        this.chkCreateLog.TabIndex = 0;
+        this.chkCreateLog.Text = StringTable.Get(468027680);
+        this.chkCreateLog.UseVisualStyleBackColor = true;
+        this.chkCreateLog.Visible = false;
         // 
-        // chkDecompressFirstStep
+        // chkShowFullScreen
         // 
-        this.chkDecompressFirstStep.AutoSize = true;
-        this.chkDecompressFirstStep.Location = new System.Drawing.Point(7, 21);
-        this.chkDecompressFirstStep.Name = StringTable.Get(468027749);
-        this.chkDecompressFirstStep.Size = new System.Drawing.Size(276, 17);
-        this.chkDecompressFirstStep.TabIndex = 5;
-        this.chkDecompressFirstStep.Text = StringTable.Get(468027778);
-        this.chkDecompressFirstStep.UseVisualStyleBackColor = true;
+        this.chkShowFullScreen.AutoSize = true;
+        this.chkShowFullScreen.Location = new System.Drawing.Point(7, 21);
+        this.chkShowFullScreen.Name = StringTable.Get(468027749);
+        this.chkShowFullScreen.Size = new System.Drawing.Size(276, 17);
+        this.chkShowFullScreen.TabIndex = 5;
+        this.chkShowFullScreen.Text = StringTable.Get(468027778);
+        this.chkShowFullScreen.UseVisualStyleBackColor = true;
         // 
-        // chkRestoreLanguageOnServer
+        // chkSoftResetAfterInstallation
         // 
-        this.chkRestoreLanguageOnServer.AutoSize = true;
-        this.chkRestoreLanguageOnServer.Location = new System.Drawing.Point(7, 67);
-        this.chkRestoreLanguageOnServer.Name = StringTable.Get(468027842);
-        this.chkRestoreLanguageOnServer.Size = new System.Drawing.Size(201, 17);
-        this.chkRestoreLanguageOnServer.TabIndex = 4;
-        this.chkRestoreLanguageOnServer.Text = StringTable.Get(468027879);
-        this.chkRestoreLanguageOnServer.UseVisualStyleBackColor = true;
+        this.chkSoftResetAfterInstallation.AutoSize = true;
+        this.chkSoftResetAfterInstallation.Location = new System.Drawing.Point(7, 67);
+        this.chkSoftResetAfterInstallation.Name = StringTable.Get(468027842);
+        this.chkSoftResetAfterInstallation.Size = new System.Drawing.Size(201, 17);
+        this.chkSoftResetAfterInstallation.TabIndex = 4;
+        this.chkSoftResetAfterInstallation.Text = StringTable.Get(468027879);
+        this.chkSoftResetAfterInstallation.UseVisualStyleBackColor = true;
         // 
-        // chkShowEulaText
+        // chkWaitForUserTap
         // 
-        this.chkShowEulaText.AutoSize = true;
-        this.chkShowEulaText.Location = new System.Drawing.Point(7, 44);
-        this.chkShowEulaText.Name = StringTable.Get(468030998);
-        this.chkShowEulaText.Size = new System.Drawing.Size(223, 17);
-        this.chkShowEulaText.TabIndex = 3;
-        this.chkShowEulaText.Text = StringTable.Get(468031027);
-        this.chkShowEulaText.UseVisualStyleBackColor = true;
+        this.chkWaitForUserTap.AutoSize = true;
+        this.chkWaitForUserTap.Location = new System.Drawing.Point(7, 44);
+        this.chkWaitForUserTap.Name = StringTable.Get(468030998);
+        this.chkWaitForUserTap.Size = new System.Drawing.Size(223, 17);
+        this.chkWaitForUserTap.TabIndex = 3;
+        this.chkWaitForUserTap.Text = StringTable.Get(468031027);
+        this.chkWaitForUserTap.UseVisualStyleBackColor = true;
         // 
         // lnkReviewEula
         // 
@@ -461,18 +461,18 @@ public sealed class EulaSettingsPanel : DockContent
         this.lnkReviewEula.TabIndex = 2;
         this.lnkReviewEula.TabStop = true;
         this.lnkReviewEula.Text = StringTable.Get(468031098);
-        this.lnkReviewEula.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.cboEULAShow_LinkClicked);
+        this.lnkReviewEula.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lnkReviewEula_LinkClicked);
         // 
-        // cboEULAShow
+        // chkShowEula
         // 
-        this.cboEULAShow.AutoSize = true;
-        this.cboEULAShow.Location = new System.Drawing.Point(7, 90);
-        this.cboEULAShow.Name = StringTable.Get(468031112);
-        this.cboEULAShow.Size = new System.Drawing.Size(232, 17);
-        this.cboEULAShow.TabIndex = 1;
-        this.cboEULAShow.Text = StringTable.Get(468031135);
-        this.cboEULAShow.UseVisualStyleBackColor = true;
-        this.cboEULAShow.CheckedChanged += new System.EventHandler(this.cboEULAShow_CheckedChanged);
+        this.chkShowEula.AutoSize = true;
+        this.chkShowEula.Location = new System.Drawing.Point(7, 90);
+        this.chkShowEula.Name = StringTable.Get(468031112);
+        this.chkShowEula.Size = new System.Drawing.Size(232, 17);
+        this.chkShowEula.TabIndex = 1;
+        this.chkShowEula.Text = StringTable.Get(468031135);
+        this.chkShowEula.UseVisualStyleBackColor = true;
+        this.chkShowEula.CheckedChanged += new System.EventHandler(this.chkShowEula_CheckedChanged);
         // 
         // errorProvider1
         // 
@@ -490,7 +490,7 @@ public sealed class EulaSettingsPanel : DockContent
         this.Name = StringTable.Get(468031180);
         this.Padding = new System.Windows.Forms.Padding(10);
         this.Text = StringTable.Get(468031210);
-        this.Load += new System.EventHandler(this.bindingSource_CurrentChanged);
+        this.Load += new System.EventHandler(this.EulaSettingsPanel_Load);
         this.grpOptions.ResumeLayout(false);
         this.grpOptions.PerformLayout();
         ((System.ComponentModel.ISupportInitialize)(this.numEulaTextFontSize)).EndInit();

@@ -83,8 +83,8 @@ public sealed class NewProjectForm : System.Windows.Forms.Form
         this.txtProjectName.Name = "txtProjectName";
         this.txtProjectName.Size = new System.Drawing.Size(487, 20);
         this.txtProjectName.TabIndex = 1;
-        this.txtProjectName.TextChanged += new System.EventHandler(this.TextBox1_TextChanged);
-        this.txtProjectName.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.TxtBoxEditText_KeyPress);
+        this.txtProjectName.TextChanged += new System.EventHandler(this.TxtProjectName_TextChanged);
+        this.txtProjectName.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.TxtProjectName_KeyPress);
         // 
         // lblProjectName
         // 
@@ -215,11 +215,11 @@ public sealed class NewProjectForm : System.Windows.Forms.Form
     }
 
     /// <summary>
-    /// The TextBox1_TextChanged.
+    /// Handles the TextChanged event of the project name box.
     /// </summary>
     /// <param name="sender">The sender<see cref="object"/>.</param>
     /// <param name="e">The e<see cref="EventArgs"/>.</param>
-    void TextBox1_TextChanged(object sender, EventArgs e)
+    void TxtProjectName_TextChanged(object sender, EventArgs e)
     {
         // Every edit of the name rebuilds the whole path text, so any path the user typed by hand
         // is lost once the name changes again.
@@ -234,13 +234,11 @@ public sealed class NewProjectForm : System.Windows.Forms.Form
     {
         string returnPath = string.Empty;
         string newProjectName = Localization.RESOURCEMANAGER.GetString("ProjectProperties_newProject_Text");
-        string temp = null;
+        string projectName = this.txtProjectName.Text.Trim();
 
-        temp = this.txtProjectName.Text.Trim();
-
-        if (string.IsNullOrEmpty(temp))
+        if (string.IsNullOrEmpty(projectName))
         {
-            temp = newProjectName;
+            projectName = newProjectName;
         }
 
         // test with a default directory
@@ -254,20 +252,20 @@ public sealed class NewProjectForm : System.Windows.Forms.Form
 
         // Each project gets its own folder named after the project, and the file goes inside it.
         // For "Demo" under root R the path is R\Demo\Demo.mpkgproj.
-        returnPath = Path.Combine(this.destinationPath, Path.GetFileNameWithoutExtension(temp));
+        returnPath = Path.Combine(this.destinationPath, Path.GetFileNameWithoutExtension(projectName));
         // ChangeExtension replaces any existing extension, so "My.App" gives folder "My" and file
         // "My.mpkgproj".
-        returnPath = Path.Combine(returnPath, Path.ChangeExtension(temp, "mpkgproj"));
+        returnPath = Path.Combine(returnPath, Path.ChangeExtension(projectName, "mpkgproj"));
 
         return returnPath;
     }
 
     /// <summary>
-    /// Handles the KeyPress event of the TextBox1 control.
+    /// Handles the KeyPress event of the project name box.
     /// </summary>
     /// <param name="sender">Name<see cref="object"/>The sender.</param>
     /// <param name="e">Name<see cref="KeyPressEventArgs"/>The e.</param>
-    private void TxtBoxEditText_KeyPress(object sender, KeyPressEventArgs e)
+    private void TxtProjectName_KeyPress(object sender, KeyPressEventArgs e)
     {
         // verifies that the pressed key is valid for a file name
         if (!char.IsControl(e.KeyChar) && !char.IsLetterOrDigit(e.KeyChar))
@@ -367,14 +365,14 @@ public sealed class NewProjectForm : System.Windows.Forms.Form
                     }
                     else
                     {
-                        PeltaLin.CABManagement.CABProject temp = new PeltaLin.CABManagement.CABProject();
-                        temp.CompanyName = this.txtProjectName.Text;
-                        temp.AppName = this.txtProjectName.Text;
+                        PeltaLin.CABManagement.CABProject cabProject = new PeltaLin.CABManagement.CABProject();
+                        cabProject.CompanyName = this.txtProjectName.Text;
+                        cabProject.AppName = this.txtProjectName.Text;
                         // New CAB projects start with a placeholder install folder that the user
                         // is expected to edit. The company and application names both start as the
                         // project name.
-                        temp.InstallDir = @"\Program Files\YOUR_APPLICATION";
-                        this.addProject = temp;
+                        cabProject.InstallDir = @"\Program Files\YOUR_APPLICATION";
+                        this.addProject = cabProject;
                     }
                     
                     this.addProject.Name = this.txtProjectName.Text;

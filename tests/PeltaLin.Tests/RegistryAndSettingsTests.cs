@@ -79,10 +79,10 @@ public class RegistryAndSettingsTests
         EulaSettingsPanel panel = new EulaSettingsPanel();
         panel.Show();
 
-        Ui.Field<CheckBox>(panel, "cboEULAShow").Checked = true;
-        Ui.Field<CheckBox>(panel, "chkDecompressFirstStep").Checked = true;
-        Ui.Field<CheckBox>(panel, "chkShowEulaText").Checked = true;
-        Ui.Field<CheckBox>(panel, "chkRestoreLanguageOnServer").Checked = true;
+        Ui.Field<CheckBox>(panel, "chkShowEula").Checked = true;
+        Ui.Field<CheckBox>(panel, "chkShowFullScreen").Checked = true;
+        Ui.Field<CheckBox>(panel, "chkWaitForUserTap").Checked = true;
+        Ui.Field<CheckBox>(panel, "chkSoftResetAfterInstallation").Checked = true;
         Ui.Field<NumericUpDown>(panel, "numEulaTextFontSize").Value = 14;
         panel.ValidateChildren();
 
