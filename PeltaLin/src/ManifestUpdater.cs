@@ -30,9 +30,9 @@ internal sealed class ManifestUpdater
 
     // Methods
     [DllImport("kernel32.dll", EntryPoint = "FreeLibrary")]
-    public static extern bool FreeLibrary(IntPtr p0);
+    public static extern bool FreeLibrary(IntPtr hModule);
     [DllImport("kernel32.dll", EntryPoint = "GetModuleHandle")]
-    public static extern IntPtr GetModuleHandle(string p0);
+    public static extern IntPtr GetModuleHandle(string moduleName);
     public ManifestUpdater()
     {
         // checkForUpdates
@@ -130,7 +130,7 @@ internal sealed class ManifestUpdater
     /// Process the manifest
     /// </summary>
     /// <returns></returns>
-    protected bool LoadManifest(XmlDocument manifestdoc)
+    private bool LoadManifest(XmlDocument manifestdoc)
     {
         manifest = manifestdoc;
 
@@ -498,7 +498,7 @@ internal sealed class ManifestUpdater
         return steps;
     }
 
-    private void DownloadFile(string remotepath, string locpathalocpat)
+    private void DownloadFile(string remotePath, string localPath)
     {
         WebClient client = new WebClient();
         AsyncCompletedEventArgs completed = null;
@@ -510,7 +510,7 @@ internal sealed class ManifestUpdater
         client.DownloadProgressChanged += Client_DownloadProgressChanged;
 
         // Download the file
-        client.DownloadFileAsync(new Uri(remotepath), locpathalocpat);
+        client.DownloadFileAsync(new Uri(remotePath), localPath);
 
         // Wait until the download has completed and reported its result
         while (client.IsBusy || completed == null)

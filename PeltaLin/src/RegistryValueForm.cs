@@ -256,7 +256,7 @@ public sealed class RegistryValueForm : System.Windows.Forms.Form
             {
                 // Binary data is read from the hex box, not from the text box, which stays hidden
                 // while REG_BINARY is selected.
-                regEntry.RegValueData = RegistryEntry.ConvertByteSequenceToCommaSeparatedHexdString(((DynamicByteProvider)this.hexBox1.ByteProvider).Bytes.ToArray());
+                regEntry.RegValueData = RegistryEntry.ConvertByteSequenceToCommaSeparatedHexString(((DynamicByteProvider)this.hexBox1.ByteProvider).Bytes.ToArray());
             }
             else
             {

@@ -121,8 +121,8 @@ namespace PeltaLin
             string rootValueText = string.Empty;
 
             // Replace double quotes by single quotes for reg file content
-            const char crochetSign = (char)34;
-            const char currentAntislash = (char)39;
+            const char doubleQuote = (char)34;
+            const char singleQuote = (char)39;
 
 
             if (this.RootKey == RegistryRootKeys.HKCR)
@@ -149,18 +149,18 @@ namespace PeltaLin
             {
                 // Inner double quotes become single quotes so they cannot end the quoted value
                 // early.
-                formatedRegValue = formatedRegValue.Replace(crochetSign.ToString(), currentAntislash.ToString());
+                formatedRegValue = formatedRegValue.Replace(doubleQuote.ToString(), singleQuote.ToString());
 
                 if (this.RegValueType == RegistryValueType.REG_MULTI_SZ)
                     formatedRegValue = Format_REG_MULTI_SZ_VALUE(formatedRegValue);
                 else
-                    formatedRegValue = crochetSign.ToString() + formatedRegValue + crochetSign.ToString();
+                    formatedRegValue = doubleQuote.ToString() + formatedRegValue + doubleQuote.ToString();
             }
 
             const string format = PeltaLin.Localization.Strings.RegistryRptAddRegValueASetupScriptTextFormat;
             // The flag is written as 8-digit uppercase hex after the separator. For example,
             // REG_SZ without Overwrite gives "00000002".
-            return string.Format(format, rootValueText, RegSubKey.Replace(crochetSign.ToString(), currentAntislash.ToString()), RegValueName.Replace(crochetSign.ToString(), currentAntislash.ToString()), Constants.STR_REG_CAB_SETTINGS_SEPARATOR + iCABINFFlag.ToString("X").PadLeft(8, '0'), formatedRegValue);
+            return string.Format(format, rootValueText, RegSubKey.Replace(doubleQuote.ToString(), singleQuote.ToString()), RegValueName.Replace(doubleQuote.ToString(), singleQuote.ToString()), Constants.STR_REG_CAB_SETTINGS_SEPARATOR + iCABINFFlag.ToString("X").PadLeft(8, '0'), formatedRegValue);
         }
 
         /// <summary>
@@ -192,7 +192,7 @@ namespace PeltaLin
         /// An empty array gives an empty string. Each byte is turned into a uint for the script
         /// format.
         /// </summary>
-        public static string ConvertByteSequenceToCommaSeparatedHexdString(byte[] byteSequence)
+        public static string ConvertByteSequenceToCommaSeparatedHexString(byte[] byteSequence)
         {
             StringBuilder retVal = new StringBuilder();
 
