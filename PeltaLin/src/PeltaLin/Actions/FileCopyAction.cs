@@ -145,35 +145,35 @@ namespace PeltaLin.Actions
         /// </summary>
         internal override string GetLineText(int index)
         {
-            string cleanSource = string.Empty;
+            string cabInfo = string.Empty;
             // 0 = only copy, 1 = run the exe, 2 = install the CAB. Stays 0 for other extensions
             // even if ActivateAfterCopy is set.
-            int bit = 0;
+            int activateMode = 0;
                 if (this.ActivateAfterCopy)
                 {
                     // SourceFilePath must not be null here; EndsWith would throw.
-                    if (this.SourceFilePath.EndsWith(".exe", StringComparison.InvariantCultureIgnoreCase))
-                             bit= 1;
-                     else if (this.SourceFilePath.EndsWith(".cab", StringComparison.InvariantCultureIgnoreCase))
+                    if (this.SourceFilePath.EndsWith(EXE_EXTENSION, StringComparison.InvariantCultureIgnoreCase))
+                             activateMode= 1;
+                     else if (this.SourceFilePath.EndsWith(CAB_EXTENSION, StringComparison.InvariantCultureIgnoreCase))
                    {
-                        bit = 2;
+                        activateMode = 2;
                         // CAB info is read only when the CAB is to be installed; otherwise the
                         // field is written empty, leaving two '|' side by side.
-                        cleanSource = FileInfoReader.ReadFileInfo(this.SourceFilePath);
+                        cabInfo = FileInfoReader.ReadFileInfo(this.SourceFilePath);
 
                    }
                 }
 
                // Set only for CAB sources, so a flag left on after switching the source to another
                // type is not written.
-               int alteinstall = 0;
-               if (this.SourceFilePath.EndsWith(".cab", StringComparison.InvariantCultureIgnoreCase)&& this.IgnoreIfAlreadyInstalled)
-                   alteinstall = 1;
+               int ignoreIfInstalled = 0;
+               if (this.SourceFilePath.EndsWith(CAB_EXTENSION, StringComparison.InvariantCultureIgnoreCase)&& this.IgnoreIfAlreadyInstalled)
+                   ignoreIfInstalled = 1;
 
-                int silentinstall = 0;
+                int silentInstall = 0;
             // Like the flag above, the silent setting counts only for a CAB source.
-            if (this.SourceFilePath.EndsWith(".cab", StringComparison.InvariantCultureIgnoreCase) && this.AttemptSilentInstallation)
-                   silentinstall = 1;
+            if (this.SourceFilePath.EndsWith(CAB_EXTENSION, StringComparison.InvariantCultureIgnoreCase) && this.AttemptSilentInstallation)
+                   silentInstall = 1;
 
 
 
@@ -181,7 +181,7 @@ namespace PeltaLin.Actions
             // exe to run and platform 4, the line is "32|{PROGRAMFILESDIR}|0|1|4|0||0". The
             // destination is escaped because a '|' in it would shift the fields.
             return string.Format(
-                    "{0}{1}|{2}|{3}|{4}|{5}|{6}|{7}|{8}", (int)ActionId.FileCopy, index, PathFormatter.EscapeTokenSplitChars(this.DestinationFilePath), (int)this.CopyCondition, bit, (ulong)this.TargetPlatform,alteinstall,cleanSource,silentinstall);
+                    "{0}{1}|{2}|{3}|{4}|{5}|{6}|{7}|{8}", (int)ActionId.FileCopy, index, PathFormatter.EscapeTokenSplitChars(this.DestinationFilePath), (int)this.CopyCondition, activateMode, (ulong)this.TargetPlatform,ignoreIfInstalled,cabInfo,silentInstall);
         }
         #endregion
 
@@ -222,29 +222,29 @@ namespace PeltaLin.Actions
         /// </summary>
         public override void UpdateDynamicPropertyDescriptor(string name)
         {
-            PeltaLin.PropertyGrid.TypeDescriptors.PropertyCommand psp = PropertyCommands.GetProperty(name);
+            PeltaLin.PropertyGrid.TypeDescriptors.PropertyCommand propertyCommand = PropertyCommands.GetProperty(name);
           
             // A property with no command yet gets one added to the shared set, so later calls find
             // and update it.
-            if (psp == null)
+            if (propertyCommand == null)
             {
-                psp = new PeltaLin.PropertyGrid.TypeDescriptors.PropertyCommand(name, true, false);
-                PropertyCommands.Add(psp);
+                propertyCommand = new PeltaLin.PropertyGrid.TypeDescriptors.PropertyCommand(name, true, false);
+                PropertyCommands.Add(propertyCommand);
             }
-            if (psp != null)
+            if (propertyCommand != null)
             {
-                if (psp.Name == "DestinationFilePath")
+                if (propertyCommand.Name == "DestinationFilePath")
                 {
                     // The destination is always read-only in the grid; it can change only through
                     // the setter or the DestinationPathEditor.
-                    psp.ReadOnly = true;
+                    propertyCommand.ReadOnly = true;
                 }
-                if (psp.Name == "ActivateAfterCopy")
-                    psp.Visible = (this.SourceFilePath.EndsWith(".cab", StringComparison.InvariantCultureIgnoreCase)|| this.SourceFilePath.EndsWith(".exe", StringComparison.InvariantCultureIgnoreCase));
-                if (psp.Name == "IgnoreIfAlreadyInstalled")
-                    psp.Visible = (this.SourceFilePath.EndsWith(".cab", StringComparison.InvariantCultureIgnoreCase));
-                if (psp.Name == "AttemptSilentInstallation")
-                    psp.Visible = (this.SourceFilePath.EndsWith(".cab", StringComparison.InvariantCultureIgnoreCase));
+                if (propertyCommand.Name == "ActivateAfterCopy")
+                    propertyCommand.Visible = (this.SourceFilePath.EndsWith(CAB_EXTENSION, StringComparison.InvariantCultureIgnoreCase)|| this.SourceFilePath.EndsWith(EXE_EXTENSION, StringComparison.InvariantCultureIgnoreCase));
+                if (propertyCommand.Name == "IgnoreIfAlreadyInstalled")
+                    propertyCommand.Visible = (this.SourceFilePath.EndsWith(CAB_EXTENSION, StringComparison.InvariantCultureIgnoreCase));
+                if (propertyCommand.Name == "AttemptSilentInstallation")
+                    propertyCommand.Visible = (this.SourceFilePath.EndsWith(CAB_EXTENSION, StringComparison.InvariantCultureIgnoreCase));
             }
            
             base.UpdateDynamicPropertyDescriptor(name);
@@ -257,12 +257,12 @@ namespace PeltaLin.Actions
         {
             if (name == "ActivateAfterCopy")
             {
-                if (this.SourceFilePath.EndsWith(".exe", StringComparison.InvariantCultureIgnoreCase))
+                if (this.SourceFilePath.EndsWith(EXE_EXTENSION, StringComparison.InvariantCultureIgnoreCase))
                 {
 
                     return "Run exe After copy";
                 }
-               else if (this.SourceFilePath.EndsWith(".cab", StringComparison.InvariantCultureIgnoreCase))
+               else if (this.SourceFilePath.EndsWith(CAB_EXTENSION, StringComparison.InvariantCultureIgnoreCase))
                 {
 
                     return " Launch CAB Installer After Copying";
@@ -278,12 +278,12 @@ namespace PeltaLin.Actions
         {
             if (name == "ActivateAfterCopy")
             {
-                if (this.SourceFilePath.EndsWith(".exe", StringComparison.InvariantCultureIgnoreCase))
+                if (this.SourceFilePath.EndsWith(EXE_EXTENSION, StringComparison.InvariantCultureIgnoreCase))
                 {
 
                     return "Run the executable after the copy process is completed.";
                 }
-                else if (this.SourceFilePath.EndsWith(".cab", StringComparison.InvariantCultureIgnoreCase))
+                else if (this.SourceFilePath.EndsWith(CAB_EXTENSION, StringComparison.InvariantCultureIgnoreCase))
                 {
 
                     return "Launch CAB installer silently after CAB transfer. The application installation is done after the restart.";
