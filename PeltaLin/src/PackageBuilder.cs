@@ -31,7 +31,7 @@ internal sealed class PackageBuilder
     private ProgressHandler OnUpdateProcessInfoPercent;
 
     public delegate void CompletedHandler();
-    private CompletedHandler OnClearLogMessage;
+    private CompletedHandler OnCompleted;
 
     [MethodImpl(MethodImplOptions.Synchronized)]
     public void AddStatusHandler(StatusHandler handler)
@@ -60,13 +60,13 @@ internal sealed class PackageBuilder
     [MethodImpl(MethodImplOptions.Synchronized)]
     public void AddCompletedHandler(CompletedHandler handler)
     {
-        OnClearLogMessage += handler;
+        OnCompleted += handler;
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
     public void RemoveCompletedHandler(CompletedHandler handler)
     {
-        OnClearLogMessage -= handler;
+        OnCompleted -= handler;
     }
 
     #endregion
@@ -131,7 +131,6 @@ internal sealed class PackageBuilder
 
     internal bool BuildCabProject(CABProject project)
     {
-        int index = 0;
         bool success = false;
         string output = string.Empty;
         string instructions = string.Empty;
@@ -139,7 +138,7 @@ internal sealed class PackageBuilder
         {
             if (OnUpdateProcessInfoPercent != null)
             {
-                OnUpdateProcessInfoPercent(index);
+                OnUpdateProcessInfoPercent(0);
             }
             string metaFilePath = Path.GetTempFileName();
             string setupText = project.GetSetupText();
@@ -224,12 +223,12 @@ internal sealed class PackageBuilder
                 {
                     File.Move(resultFilePath, cabFilePath);
 
-                    string outputDic = string.Empty;
+                    string outputFolder = string.Empty;
 
                     try
                     {
-                        Uri dic = new Uri(Path.GetDirectoryName(cabFilePath));
-                        outputDic = dic.AbsolutePath;
+                        Uri folderUri = new Uri(Path.GetDirectoryName(cabFilePath));
+                        outputFolder = folderUri.AbsolutePath;
                     }
                     catch
                     {
@@ -237,10 +236,10 @@ internal sealed class PackageBuilder
                     }
 
                     OnUpdateProcessInfo(output, 0, BuildStatus.None);
-                    // If the path cannot be turned into a URI, outputDic stays empty and the
+                    // If the path cannot be turned into a URI, outputFolder stays empty and the
                     // message is shown without a folder.
-                    OnUpdateProcessInfo(string.Format("{0} has been created successfully in the output folder {1}", cabFilePath, outputDic), 0, BuildStatus.None);
-                    OnUpdateProcessInfo(string.Format("CAB compiled successfully"), 0, BuildStatus.BuildSuccess);
+                    OnUpdateProcessInfo(string.Format("{0} has been created successfully in the output folder {1}", cabFilePath, outputFolder), 0, BuildStatus.None);
+                    OnUpdateProcessInfo("CAB compiled successfully", 0, BuildStatus.BuildSuccess);
 
                     success = true;
                 }
@@ -304,7 +303,7 @@ internal sealed class PackageBuilder
                         // success status is added.
                         if (success && string.IsNullOrEmpty(instructions.Trim()))
                         {
-                            OnUpdateProcessInfo(string.Format("Success"), 0, BuildStatus.BuildSuccess);
+                            OnUpdateProcessInfo("Success", 0, BuildStatus.BuildSuccess);
                         }
                     }
                 }
@@ -340,12 +339,12 @@ internal sealed class PackageBuilder
         {
             Project mProject = project as Project;
 
-            string cab = Path.Combine(Path.Combine(Path.GetDirectoryName(mProject.DestinationPath), "Output"), project.Name + ".exe");
+            string outputFile = Path.Combine(Path.Combine(Path.GetDirectoryName(mProject.DestinationPath), "Output"), project.Name + ".exe");
 
             try
             {
-                if (File.Exists(cab))
-                    File.Delete(cab);
+                if (File.Exists(outputFile))
+                    File.Delete(outputFile);
             }
             catch
             {
@@ -354,34 +353,34 @@ internal sealed class PackageBuilder
 
             // Deletion errors are ignored. The result only depends on whether the file is still
             // there afterwards.
-            result = result && (!File.Exists(cab));
+            result = result && (!File.Exists(outputFile));
 
         }
         else
         {
             CABProject mProject = project as CABProject;
-            string cab = Path.Combine(Path.Combine(Path.GetDirectoryName(mProject.DestinationPath), "Output"), project.Name + ".cab");
+            string outputFile = Path.Combine(Path.Combine(Path.GetDirectoryName(mProject.DestinationPath), "Output"), project.Name + ".cab");
 
             try
             {
-                if (File.Exists(cab))
-                    File.Delete(cab);
+                if (File.Exists(outputFile))
+                    File.Delete(outputFile);
             }
             catch
             {
 
             }
-            result = result && (!File.Exists(cab));
+            result = result && (!File.Exists(outputFile));
         }
 
 
         // The preview installer is always cleared, whatever the project type.
-        string metafile = Path.Combine(Path.Combine(Path.GetDirectoryName(project.DestinationPath), "Preview"), project.Name + ".exe");
+        string previewFile = Path.Combine(Path.Combine(Path.GetDirectoryName(project.DestinationPath), "Preview"), project.Name + ".exe");
 
         try
         {
-            if (File.Exists(metafile))
-                File.Delete(metafile);
+            if (File.Exists(previewFile))
+                File.Delete(previewFile);
         }
         catch
         {
@@ -390,15 +389,15 @@ internal sealed class PackageBuilder
 
 
 
-        result = result && (!File.Exists(metafile));
+        result = result && (!File.Exists(previewFile));
 
         return result;
     }
 
     internal void NotifyCompleted()
     {
-        if (OnClearLogMessage != null)
-            OnClearLogMessage();
+        if (OnCompleted != null)
+            OnCompleted();
     }
 
     private void CABBuilderOutputReceived(object sender, DataReceivedEventArgs e)
@@ -550,7 +549,7 @@ internal sealed class PackageBuilder
                         OnUpdateProcessInfoPercent(percentage);
                     }
 
-                    double processPercantage = 0;
+                    double processPercentage = 0;
 
                     FileInfo actionFileInfo = new FileInfo(act.ResourceLocation);
 
@@ -561,16 +560,16 @@ internal sealed class PackageBuilder
                             // totalVal comes back from the native call and is taken as the bytes
                             // still left. For example, a 1000-byte file with 250 left gives 0.75.
                             // A negative result is raised to 0.001 so it still shows as started.
-                            processPercantage = actionFileInfo.Length - fileSize;
-                            processPercantage = processPercantage / (actionFileInfo.Length);
+                            processPercentage = actionFileInfo.Length - fileSize;
+                            processPercentage = processPercentage / (actionFileInfo.Length);
 
-                            if (processPercantage < 0)
+                            if (processPercentage < 0)
                             {
-                                processPercantage = 0.001;
+                                processPercentage = 0.001;
                             }
 
                             if (OnUpdateProcessInfo != null)
-                                OnUpdateProcessInfo(act.DisplayName, processPercantage, BuildStatus.Success);
+                                OnUpdateProcessInfo(act.DisplayName, processPercentage, BuildStatus.Success);
                         }
                     }
                     else
@@ -607,7 +606,7 @@ internal sealed class PackageBuilder
                 OnUpdateProcessInfo(executeOutPut.Trim(), 0, BuildStatus.None);
                 if (string.IsNullOrEmpty(executeOutPut.Trim()))
                 {
-                    OnUpdateProcessInfo(string.Format("Success"), 0, BuildStatus.BuildSuccess);
+                    OnUpdateProcessInfo("Success", 0, BuildStatus.BuildSuccess);
                 }
             }
 
@@ -702,7 +701,7 @@ internal sealed class PackageBuilder
 
     private string ExportPackage(Project project, string packageOutput)
     {
-        string resourcePath = Resource.InstructionsTemplate;
+        string script = Resource.InstructionsTemplate;
 
         string outputPath = Path.Combine(Path.GetDirectoryName(project.DestinationPath), "Output");
 
@@ -733,7 +732,7 @@ internal sealed class PackageBuilder
 
         // The template must accept ten format arguments, indexes 0 to 9, in this order. The sixth
         // argument is "3" for trial or invalid licenses and "1" otherwise.
-        resourcePath = string.Format(resourcePath, project.Name, defaultIconPath, defaultImagePath, packageOutput, outputFile,
+        script = string.Format(script, project.Name, defaultIconPath, defaultImagePath, packageOutput, outputFile,
                                             license.GetLicenseType() == LicenseKind.Trial || license.GetLicenseType() == LicenseKind.Invalid ? "3" : "1",
                                             setupFilePath, appName, outputFileName, outputFileNameWOE);
 
@@ -748,7 +747,7 @@ internal sealed class PackageBuilder
             Directory.CreateDirectory(path);
 
         string filePath = Path.ChangeExtension(Path.Combine(path, Path.GetRandomFileName()), ".airi");
-        File.WriteAllText(filePath, resourcePath);
+        File.WriteAllText(filePath, script);
 
         string execute;
         try
@@ -1025,17 +1024,17 @@ internal sealed class PackageBuilder
 
     private string ExportRegSection(string metaPath, string workFolder, List<string> files)
     {
-        string special = Path.Combine(workFolder, Path.GetFileName(metaPath));
+        string sectionFile = Path.Combine(workFolder, Path.GetFileName(metaPath));
         // The section file has the CAB name with a .php extension and is placed in the work
         // folder, for example app.cab becomes work\app.php. Spaces in the name are replaced with
         // underscores for the first template argument.
-        special = Path.ChangeExtension(special, ".php");
+        sectionFile = Path.ChangeExtension(sectionFile, ".php");
 
-        files.Add(special);
+        files.Add(sectionFile);
 
-        File.WriteAllText(special, string.Format(_templateFileContent, Path.GetFileNameWithoutExtension(metaPath).Replace(' ', '_'), Path.GetFileName(metaPath)));
+        File.WriteAllText(sectionFile, string.Format(_templateFileContent, Path.GetFileNameWithoutExtension(metaPath).Replace(' ', '_'), Path.GetFileName(metaPath)));
 
-        return special;
+        return sectionFile;
     }
 
     private string RemoveDuplicate(List<string> files)
