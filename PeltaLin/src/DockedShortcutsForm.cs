@@ -92,12 +92,12 @@ public sealed class DockedShortcutsForm : DockContent
         this.removeButton.Checked = !this.removeButton.Checked;
     }
 
-    private void RemoveShortcuts(List<IFileBrowserEntry> SolutionShortcuts)
+    private void RemoveShortcuts(List<IFileBrowserEntry> solutionShortcuts)
     {
         // With no active project the entries are not removed from any project.
         if (AppHost.GetInstance().GetActiveProject() != null)
         {
-            foreach (IFileBrowserEntry entry in SolutionShortcuts)
+            foreach (IFileBrowserEntry entry in solutionShortcuts)
             {
                 AppHost.GetInstance().GetActiveProject().RemoveShortcut(entry);
             }

@@ -87,7 +87,7 @@ internal sealed class FileInfoReader {
                 }
                 finally {
                     if ((stream != null)) {
-                        ((System.IDisposable) (stream)).Dispose();
+                        stream.Dispose();
                     }
                 }
             }

@@ -365,8 +365,8 @@ public sealed class PackageFilesPanel : DockContent
                         if (string.Compare(currentDirName, selectedPath, true) > 0 &&
                             currentDirName.StartsWith(selectedPath))
                         {
-                            string cutted = currentDirName.Remove(0, selectedPath.Length);
-                            currentdestination += cutted;
+                            string subFolder = currentDirName.Remove(0, selectedPath.Length);
+                            currentdestination += subFolder;
                         }
                     }
 
@@ -540,9 +540,8 @@ public sealed class PackageFilesPanel : DockContent
     /// <summary>
     ///  Shows or hides the dialog OK, Cancel buttons
     /// </summary>
-    public void SetButtonsVisible(bool value)
+    public void SetButtonsVisible(bool visible)
     {
-        bool visible = value;
         okButton.Visible = visible;
         cancelButton.Visible = visible;
         if (visible)

@@ -435,9 +435,7 @@ namespace PeltaLin
 
             if (shortcutEntry != null)
             {
-                var shorts = this.ShortCuts;
-
-                foreach (var shortCut in shorts)
+                foreach (var shortCut in this.ShortCuts)
                 {
                     if (string.Compare(shortCut.ShortcutPath, shortcutEntry.GetDestination(), true) == 0)
                     {

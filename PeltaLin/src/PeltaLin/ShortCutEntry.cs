@@ -39,9 +39,9 @@ namespace PeltaLin
             // extension. That name is appended after a backslash. The value must not be null.
             set
             {
-                string setedShortCutName = GetShortCutName(value);
+                string newShortCutName = GetShortCutName(value);
 
-                if (string.IsNullOrEmpty(setedShortCutName))
+                if (string.IsNullOrEmpty(newShortCutName))
                 {
                     // Keep existing file name if set path is only a folder
 
