@@ -927,7 +927,7 @@ namespace PeltaLin
       this.openToolStripButton.Name = StringTable.Get(468040946);
       this.openToolStripButton.Size = new Size(23, 32);
       this.openToolStripButton.Text = StringTable.Get(468040972);
-      this.openToolStripButton.Click += new EventHandler(this.ProjectViewBrowseLinkClick);
+      this.openToolStripButton.Click += new EventHandler(this.OpenLinkClick);
       // 
       // saveToolStripButton
       // 
@@ -1001,7 +1001,7 @@ namespace PeltaLin
       this.logoToolStripLabel.Alignment = ToolStripItemAlignment.Right;
       this.logoToolStripLabel.BackgroundImageLayout = ImageLayout.Center;
       this.logoToolStripLabel.DisplayStyle = ToolStripItemDisplayStyle.Image;
-      this.logoToolStripLabel.Image = ((Image)(ResourceImages.GetLogo()));
+      this.logoToolStripLabel.Image = ResourceImages.GetLogo();
       this.logoToolStripLabel.ImageScaling = ToolStripItemImageScaling.None;
       this.logoToolStripLabel.Name = StringTable.Get(468040298);
       this.logoToolStripLabel.Padding = new Padding(0, 0, 5, 0);
@@ -1637,7 +1637,7 @@ namespace PeltaLin
       SaveCurrentProject();     
     }
 
-    void ProjectViewBrowseLinkClick(object sender, EventArgs e)
+    void OpenLinkClick(object sender, EventArgs e)
     {
       Pages.Get<ProjectEditor>().Launch();
     }
