@@ -6,18 +6,18 @@ internal sealed class UpdateChecker
 {
     public static bool IsUpdateAvailable()
     {
-        string availablever = string.Empty;
+        string availableVersion = string.Empty;
         bool result = false;
 
         try
         {
             PeltaLin.ServiceClients.ApplicationServiceClient.ApplicationService client = ServiceClientFactory.Create();
-            availablever = client.GetUpdateVersion();
+            availableVersion = client.GetUpdateVersion();
             
-            if (!string.IsNullOrEmpty(availablever))
+            if (!string.IsNullOrEmpty(availableVersion))
             {
-                availablever = availablever.Trim();
-                Version latestVersion = new Version(availablever);
+                availableVersion = availableVersion.Trim();
+                Version latestVersion = new Version(availableVersion);
                 Version currentVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
 
                 // Compare the two
